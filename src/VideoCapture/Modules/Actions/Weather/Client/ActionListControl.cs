@@ -1,0 +1,50 @@
+using System.Drawing;
+using System.Windows.Forms;
+using VideoCapture.Controls;
+
+namespace VideoCapture.Modules.Actions.Weather.Client
+{
+    internal sealed class ActionListControl : Panel
+    {
+        private const int baseActionControlHeight = 70;
+        private const int emptyBoxHeight = baseActionControlHeight - 25;
+        private readonly System.Collections.Generic.Dictionary<Control, ActionControlClickHandler> actions = new System.Collections.Generic.Dictionary<Control, ActionControlClickHandler>();
+
+
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            // Set at handle creation, so the panel scrolls once entries go past its height.
+            AutoScroll = true;
+        }
+
+        public bool AddAction(Image icon, string title, ActionControlClickHandler callback)
+        {
+            Control newActionControl = null;
+
+            ActionControl actionControl = new ActionControl(icon, title, callback);
+            // Stacks each entry by count times its own height, so this assumes every child is an
+            // ActionControl of the same height; a child of another height would overlap or leave
+            // gaps.
+            actionControl.Location = new Point(0, Controls.Count * actionControl.Height);
+
+            // Leaves room for the vertical scrollbar so entries don't end up under it once
+            // AutoScroll shows it.
+            int desiredWidth = Width - SystemInformation.VerticalScrollBarWidth;
+            actionControl.Width = desiredWidth;
+
+            newActionControl = actionControl;
+            if (newActionControl != null)
+            {
+                Controls.Add(newActionControl);
+            }
+
+            if (newActionControl == null)
+            {
+                return false;
+            }
+
+            return true;
+        }
+    }
+}
