@@ -48,6 +48,11 @@ namespace Obvoto.VideoCapture
     /// </summary>
     public VideoCaptureApiEx.Player TimeshiftPlayer = new VideoCaptureApiEx.Player();
 
+    /// <summary>
+    /// The instance that registered the callback in Initialize.
+    /// </summary>
+    public static VideoCaptureApiEx instance;
+
     #endregion Members
 
     #region Callback delegates
@@ -743,6 +748,7 @@ namespace Obvoto.VideoCapture
       // collected, and the next callback would then land on a freed thunk.
       if (!VideoCaptureApiExNative.VideoCaptureApiEx_RegisterCallback(callbackChild, IntPtr.Zero))
         return false;
+      instance = this;
 
       // Reaching here means the version matched, Init succeeded and the callback is registered, in
       // that order.
@@ -1542,7 +1548,7 @@ namespace Obvoto.VideoCapture
 
       // list walks through the buffer, while inputList.clipList keeps the start address for the
       // native call and for FreeHGlobal.
-      IntPtr list = new IntPtr(inputList.clipList.ToInt32());
+      IntPtr list = new IntPtr(inputList.clipList.ToInt64());
       foreach (VideoCapture_Clip clip in clips)
       {
         // false is passed because the freshly allocated memory holds no earlier structure whose
@@ -1550,7 +1556,7 @@ namespace Obvoto.VideoCapture
         Marshal.StructureToPtr(clip, list, false);
         // The write position advances by one structure size per clip, so clip i lands at offset i
         // times the size.
-        list = new IntPtr(list.ToInt32() + unmanagedSize);
+        list = new IntPtr(list.ToInt64() + unmanagedSize);
       }
 
       // The native side receives the count and the start pointer in one structure, passed by
@@ -2389,7 +2395,7 @@ namespace Obvoto.VideoCapture
                   // Endpoints lie back to back in one block. Item i is at pcItems plus i times the
                   // structure size. For example, with a 100-byte structure, item 2 starts 200
                   // bytes in.
-                  IntPtr pcItem = new IntPtr(allEndpointsInfo.pcItems.ToInt32() + (i * managedSize));
+                  IntPtr pcItem = new IntPtr(allEndpointsInfo.pcItems.ToInt64() + (i * managedSize));
 
                   // now read the memory from pcItem
                   VIDEO_CAPTURE_AUDIO_ENDPOINT endpointInfo = (VIDEO_CAPTURE_AUDIO_ENDPOINT)Marshal.PtrToStructure(pcItem, typeof(VIDEO_CAPTURE_AUDIO_ENDPOINT));
@@ -2453,7 +2459,7 @@ namespace Obvoto.VideoCapture
                 {
                   // Clips are contiguous. Clip i starts at the list pointer plus i times the
                   // VideoCapture_Clip size.
-                  IntPtr clip = new IntPtr(response.clipList.clipList.ToInt32() + (i * clipSize));
+                  IntPtr clip = new IntPtr(response.clipList.clipList.ToInt64() + (i * clipSize));
                   VideoCapture_Clip videoClip = (VideoCapture_Clip)Marshal.PtrToStructure(clip, typeof(VideoCapture_Clip));
                   responseManaged.clipList.Add(videoClip);
                 }
@@ -2718,7 +2724,7 @@ namespace Obvoto.VideoCapture
                 // shareItems is an array of pointers. Entry i is read at shareItems plus i times
                 // IntPtr.Size. For example, with 4-byte pointers, entry 3 is at offset 12, and
                 // each entry points to a separate share item.
-                IntPtr shareItemMem = Marshal.ReadIntPtr(new IntPtr(propertyItem.shareItems.ToInt32() + (IntPtr.Size * i)));
+                IntPtr shareItemMem = Marshal.ReadIntPtr(new IntPtr(propertyItem.shareItems.ToInt64() + (IntPtr.Size * i)));
                 VideoCapture_ShareItem shareItem = (VideoCapture_ShareItem)Marshal.PtrToStructure(shareItemMem, typeof(VideoCapture_ShareItem));
                 propertyItemManaged.shareItemList.Add(shareItem);
               }
@@ -2749,7 +2755,7 @@ namespace Obvoto.VideoCapture
               {
                 // Same pointer-array layout as in LibraryGetPropertyItem. The item returned may be
                 // an existing duplicate rather than the one that was sent.
-                IntPtr shareItemMem = Marshal.ReadIntPtr(new IntPtr(propertyItem.shareItems.ToInt32() + (IntPtr.Size * i)));
+                IntPtr shareItemMem = Marshal.ReadIntPtr(new IntPtr(propertyItem.shareItems.ToInt64() + (IntPtr.Size * i)));
                 VideoCapture_ShareItem shareItem = (VideoCapture_ShareItem)Marshal.PtrToStructure(shareItemMem, typeof(VideoCapture_ShareItem));
                 propertyItemManaged.shareItemList.Add(shareItem);
               }
@@ -2981,7 +2987,7 @@ namespace Obvoto.VideoCapture
                   {
                     // Clip i starts at the list pointer plus i times the VideoCapture_Clip size,
                     // the same layout as in PlayerOpened.
-                    IntPtr clip = new IntPtr(clipValues.clipList.ToInt32() + (i * clipSize));
+                    IntPtr clip = new IntPtr(clipValues.clipList.ToInt64() + (i * clipSize));
                     VideoCapture_Clip videoClip = (VideoCapture_Clip)Marshal.PtrToStructure(clip, typeof(VideoCapture_Clip));
                     clipList.Add(videoClip);
                   }

@@ -1,0 +1,7 @@
+namespace Obvoto.BaseClasses
+{
+  /// <summary>
+  /// A boolean result.
+  /// </summary>
+  public delegate void BoolDelegate(bool value);
+}

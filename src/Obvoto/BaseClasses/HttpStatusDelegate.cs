@@ -1,0 +1,9 @@
+namespace Obvoto.BaseClasses
+{
+  using System.Net;
+
+  /// <summary>
+  /// An HTTP status.
+  /// </summary>
+  public delegate void HttpStatusDelegate(HttpStatusCode status);
+}
