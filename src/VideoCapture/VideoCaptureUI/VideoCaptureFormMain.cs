@@ -83,6 +83,7 @@ namespace VideoCapture.VideoCaptureUI
 			// method, so removing a newly created delegate with the same handler detaches the
 			// original.
 			ServiceContainer.ApiBroker.DeviceAdded += new VideoCaptureApiEx.DeviceInfoData_Delegate(OnDeviceAdded);
+			ServiceContainer.ApiBroker.DeviceRemoved += new VideoCaptureApiEx.DeviceInfoData_Delegate(OnDeviceRemoved);
 			ServiceContainer.ApiBroker.DeviceInitialized += new VideoCaptureApiEx.DeviceResponse_Delegate(OnDeviceInitialized);
 			ServiceContainer.ApiBroker.DeviceReleased += new VideoCaptureApiEx.DeviceResponse_Delegate(OnDeviceReleased);
 			ServiceContainer.ApiBroker.PreviewStarted += new VideoCaptureApiEx.VideoPreviewStartedResponse_Delegate(OnPreviewStarted);
@@ -463,6 +464,7 @@ namespace VideoCapture.VideoCaptureUI
 			// The handlers are detached only after the device release wait, so OnDeviceReleased
 			// can still clear the flag.
 			ServiceContainer.ApiBroker.DeviceAdded -= new VideoCaptureApiEx.DeviceInfoData_Delegate(OnDeviceAdded);
+			ServiceContainer.ApiBroker.DeviceRemoved -= new VideoCaptureApiEx.DeviceInfoData_Delegate(OnDeviceRemoved);
 			ServiceContainer.ApiBroker.DeviceInitialized -= new VideoCaptureApiEx.DeviceResponse_Delegate(OnDeviceInitialized);
 			ServiceContainer.ApiBroker.DeviceReleased -= new VideoCaptureApiEx.DeviceResponse_Delegate(OnDeviceReleased);
 			ServiceContainer.ApiBroker.PreviewStarted -= new VideoCaptureApiEx.VideoPreviewStartedResponse_Delegate(OnPreviewStarted);
