@@ -233,8 +233,8 @@ namespace VideoCapture.VideoCaptureUI
         private void OnTimeout(object sender, EventArgs e)
         {
             m_timeoutTimer.Enabled = false;
-            DialogResult = DialogResult.Cancel;
             m_bShouldClose = true;
+            DialogResult = DialogResult.Cancel;
             Close();
         }
 
@@ -251,8 +251,8 @@ namespace VideoCapture.VideoCaptureUI
             // Cancel and no stop message is expected.
             if (IntPtr.Zero == handle)
             {
-                DialogResult = DialogResult.Cancel;
                 m_bShouldClose = true;
+                DialogResult = DialogResult.Cancel;
                 Close();
             }
         }
@@ -288,8 +288,8 @@ namespace VideoCapture.VideoCaptureUI
 
         void ClosePostMuxState(DialogResult result)
         {
-            DialogResult = result;
             m_bShouldClose = true;
+            DialogResult = result;
             Close();
         }
 

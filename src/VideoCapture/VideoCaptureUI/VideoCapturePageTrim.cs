@@ -157,6 +157,7 @@ namespace VideoCapture.VideoCaptureUI
 				}
 
 				isLoading						= true;
+				playerClosed					= false;
 
 				UpdateVideoWindows();
 			}
