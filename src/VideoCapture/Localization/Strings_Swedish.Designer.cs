@@ -33,5 +33,14 @@ namespace VideoCapture.Localization
                 return resourceMan;
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string: the whole string table of the language, one key=value per line.
+        /// </summary>
+        internal static string all {
+            get {
+                return ResourceManager.GetString("all", resourceCulture);
+            }
+        }
     }
 }

@@ -273,7 +273,7 @@ namespace VideoCapture.VideoCaptureUI
 						// 5 seconds.
 						if (state.recordingDurationMs <= 1000 * 60 * 3)	// total is only 3 minutes...
 						{
-							recordingDurationMsgPart = String.Format(Loc.GetString(" VideoCapturePageRecord.Duration.seconds"), (state.recordingDurationMs / 1000));
+							recordingDurationMsgPart = String.Format(Loc.GetString("VideoCapturePageRecord.Duration.seconds"), (state.recordingDurationMs / 1000));
 						}
 						else	// hours, minutes and seconds
 						{
