@@ -2,9 +2,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using VideoCapture.Controls;
 
-namespace VideoCapture.Modules.Actions.Weather.Client
+namespace VideoCapture.Controls
 {
-    internal sealed class ActionListControl : Panel
+    internal sealed class ActionControlsPanel : Panel
     {
         private const int baseActionControlHeight = 70;
         private const int emptyBoxHeight = baseActionControlHeight - 25;
