@@ -147,8 +147,8 @@ static class VideoCapture_Program
 			return;
 
 		// Set Apps Language:
-		bool bOk = Loc.SetLanguage(mSettings.Application_Language);
-		if (bOk == false)
+		bool bOk = true;
+		if (Loc.SetLanguage(mSettings.Application_Language) == false)
 			mSettings.Application_Language = Loc.GetLanguage();
 
 		///***********************************************************************

@@ -51,7 +51,7 @@ namespace VideoCapture.VideoCaptureUI {
           return;
 
         // Ensure that we're always connected to the capture device events
-        Program.VideoCaptureApi.VideoSignalState += new VideoCaptureApiEx.VideoSignalState_Delegate(HandleVideoSignalState_Changed);
+        VideoCapture_Program.Device.VideoSignalState += new VideoCaptureApiEx.VideoSignalState_Delegate(HandleVideoSignalState_Changed);
 
         // Set VideoPanel to visible state
         if (parentForm.VideoPanel != null)
@@ -69,26 +69,26 @@ namespace VideoCapture.VideoCaptureUI {
         VideoPanelAdjustSize();
 
         // Yield video to us
-        Program.VideoCaptureApi.Preview_SetVideoWindow(videoPanel1.Handle);
+        VideoCapture_Program.Device.Preview_SetVideoWindow(videoPanel1.Handle);
       } else {
         // Do not wait for device events - e.g. if detached...
-        Program.VideoCaptureApi.VideoSignalState -= new VideoCaptureApiEx.VideoSignalState_Delegate(HandleVideoSignalState_Changed);
+        VideoCapture_Program.Device.VideoSignalState -= new VideoCaptureApiEx.VideoSignalState_Delegate(HandleVideoSignalState_Changed);
       }
     }
 
     // Signal to the captured stream that display size has changed
     private void videoPanel_VideoPanelUpdate(IntPtr hDisplay) {
       // Update our preview window's handle
-      Program.VideoCaptureApi.Preview_UpdateVideoWindow(hDisplay, false);
+      VideoCapture_Program.Device.Preview_UpdateVideoWindow(hDisplay, false);
     }
 
     // Signal to the captured stream that display needs to be redrawn
     private void videoPanel_VideoPanelPaint() {
-      Program.VideoCaptureApi.Preview_RedrawVideoWindow();
+      VideoCapture_Program.Device.Preview_RedrawVideoWindow();
     }
 
     private void videoPanel_DisplayModeChanged() {
-      Program.VideoCaptureApi.Preview_DisplayModeChanged();
+      VideoCapture_Program.Device.Preview_DisplayModeChanged();
     }
 
     // Key was pressed
@@ -97,7 +97,7 @@ namespace VideoCapture.VideoCaptureUI {
       if (e.KeyData == VideoCaptureGlobals.HOTKEY_FULLSCREEN || e.KeyData == Keys.Escape) {
         // Yield video back to parent
         if ((parentForm != null) && (parentForm.VideoPanel != null))
-          Program.VideoCaptureApi.Preview_SetVideoWindow(parentForm.VideoPanel.Handle);
+          VideoCapture_Program.Device.Preview_SetVideoWindow(parentForm.VideoPanel.Handle);
 
         // Hide us
         Visible = false;
@@ -119,7 +119,7 @@ namespace VideoCapture.VideoCaptureUI {
     private void videoPanel2_MouseDoubleClick(object sender, MouseEventArgs e) {
       // Yield video back to parent
       if ((parentForm != null) && (parentForm.VideoPanel != null))
-        Program.VideoCaptureApi.Preview_SetVideoWindow(parentForm.VideoPanel.Handle);
+        VideoCapture_Program.Device.Preview_SetVideoWindow(parentForm.VideoPanel.Handle);
 
       // Hiding raises OnVisibleChanged, which unsubscribes from the signal events.
       Visible = false;
@@ -188,8 +188,8 @@ namespace VideoCapture.VideoCaptureUI {
       if ((videoPanel1 == null) || (videoPanel2 == null))
         return;
 
-      Program.VideoCaptureApi.TraceIn(Name, "panelVideo_VideoSignalState_Changed");
-      Program.VideoCaptureApi.TraceLine(System.Diagnostics.TraceLevel.Info, "** validSignal = " + validSignal);
+      VideoCapture_Program.Device.TraceIn(Name, "panelVideo_VideoSignalState_Changed");
+      VideoCapture_Program.Device.TraceLine(System.Diagnostics.TraceLevel.Info, "** validSignal = " + validSignal);
 
       // VideoPresent follows the signal even while the panel is hidden.
       videoPanel1.VideoPresent = validSignal;
@@ -203,7 +203,7 @@ namespace VideoCapture.VideoCaptureUI {
         videoPanel1.Visible      = false;
       }
 
-      Program.VideoCaptureApi.TraceOut(Name, "panelVideo_VideoSignalState_Changed");
+      VideoCapture_Program.Device.TraceOut(Name, "panelVideo_VideoSignalState_Changed");
     }
 
     protected override void Dispose(bool disposing) {

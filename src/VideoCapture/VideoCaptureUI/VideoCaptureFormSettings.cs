@@ -19,7 +19,7 @@ namespace VideoCapture.VideoCaptureUI
 {
     /// <summary>
     /// Settings dialog that previews picture, audio and colour-format changes on the capture device
-    /// while open. Confirming writes the values into Program.SettingsLocal; any other close pushes
+    /// while open. Confirming writes the values into VideoCapture_Program.Settings; any other close pushes
     /// the stored values back to the device, which undoes the preview.
     /// </summary>
     public class VideoCaptureFormSettings : Form
@@ -173,14 +173,14 @@ namespace VideoCapture.VideoCaptureUI
 
         public void toolTips_Popup(object sender, PopupEventArgs e)
         {
-            Program.CustomToolTipDraw(toolTips, sender, e);
+            VideoCapture_Program.toolTip_Popup(toolTips, sender, e);
         }
 
         #region General
 
         private void OnLoadGeneralSettings()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
             DirectoryInfo folderMyDocuments = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
             String strUserProfileDirectory = folderMyDocuments.FullName.Replace(folderMyDocuments.Name, "");
@@ -197,40 +197,40 @@ namespace VideoCapture.VideoCaptureUI
 
             // This selection happens while Initialized is true, so OnLocationSelect returns early
             // instead of opening a picker.
-            this.SelectDirectory(Program.SettingsLocal.Capture_Directory);
+            this.SelectDirectory(VideoCapture_Program.Settings.Capture_Directory);
 
-            this.advancedPathControlSaveCapture.Path = Program.SettingsLocal.Capture_Directory;
+            this.advancedPathControlSaveCapture.Path = VideoCapture_Program.Settings.Capture_Directory;
 
-            this.cbSaveCaptureHighRes.Checked = Program.SettingsLocal.Capture_HighResolution;
+            this.cbSaveCaptureHighRes.Checked = VideoCapture_Program.Settings.Capture_HighResolution;
             // Source-format preservation is only offered with high-resolution capture. When high
             // resolution is off, the box is shown unchecked regardless of the stored value.
             this.checkBoxMaximumCaptureQuality.Enabled = this.cbSaveCaptureHighRes.Checked;
             if (this.checkBoxMaximumCaptureQuality.Enabled)
             {
-                this.checkBoxMaximumCaptureQuality.Checked = Program.SettingsLocal.Capture_PreserveSourceFormat;
+                this.checkBoxMaximumCaptureQuality.Checked = VideoCapture_Program.Settings.Capture_PreserveSourceFormat;
             }
             else
             {
                 this.checkBoxMaximumCaptureQuality.Checked = false;
             }
 
-            this.checkBoxCheckforUpdatesonstart.Checked = Program.SettingsLocal.Application_CheckForUpdates;
+            this.checkBoxCheckforUpdatesonstart.Checked = VideoCapture_Program.Settings.Application_CheckForUpdates;
         }
 
         private void OnESCSaveGeneralSettings()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
-            Program.SettingsLocal.Capture_Directory = this.advancedPathControlSaveCapture.Path;
-            Program.SettingsLocal.Capture_HighResolution = this.cbSaveCaptureHighRes.Checked;
+            VideoCapture_Program.Settings.Capture_Directory = this.advancedPathControlSaveCapture.Path;
+            VideoCapture_Program.Settings.Capture_HighResolution = this.cbSaveCaptureHighRes.Checked;
             // With high resolution off, the stored PreserveSourceFormat is kept, not overwritten
             // with the forced false. Turning high resolution back on later restores the earlier
             // choice.
             if (this.cbSaveCaptureHighRes.Checked)
             {
-                Program.SettingsLocal.Capture_PreserveSourceFormat = this.checkBoxMaximumCaptureQuality.Checked;
+                VideoCapture_Program.Settings.Capture_PreserveSourceFormat = this.checkBoxMaximumCaptureQuality.Checked;
             }
-            Program.SettingsLocal.Application_CheckForUpdates = this.checkBoxCheckforUpdatesonstart.Checked;
+            VideoCapture_Program.Settings.Application_CheckForUpdates = this.checkBoxCheckforUpdatesonstart.Checked;
         }
 
         private void OnUpdateVideo_Pages()
@@ -274,7 +274,7 @@ namespace VideoCapture.VideoCaptureUI
                     {
                         // On cancel, the combo box goes back to the entry for the stored
                         // directory, so it does not stay on the "other folder" entry.
-                        this.SelectDirectory(Program.SettingsLocal.Capture_Directory);
+                        this.SelectDirectory(VideoCapture_Program.Settings.Capture_Directory);
                     }
 
                     dialog.Dispose();
@@ -295,7 +295,7 @@ namespace VideoCapture.VideoCaptureUI
                     }
                     else
                     {
-                        this.SelectDirectory(Program.SettingsLocal.Capture_Directory);
+                        this.SelectDirectory(VideoCapture_Program.Settings.Capture_Directory);
                     }
 
                     dialog.Dispose();
@@ -323,7 +323,7 @@ namespace VideoCapture.VideoCaptureUI
 
                 if (this.checkBoxMaximumCaptureQuality.Enabled)
                 {
-                    this.checkBoxMaximumCaptureQuality.Checked = Program.SettingsLocal.Capture_PreserveSourceFormat;
+                    this.checkBoxMaximumCaptureQuality.Checked = VideoCapture_Program.Settings.Capture_PreserveSourceFormat;
                 }
                 else
                 {
@@ -349,52 +349,52 @@ namespace VideoCapture.VideoCaptureUI
         }
 
         /// <summary>
-        /// Enables OK only when at least one control differs from Program.SettingsLocal. The first
+        /// Enables OK only when at least one control differs from VideoCapture_Program.Settings. The first
         /// difference found is enough, which is why the checks form an else-if chain.
         /// </summary>
         private void OnChangedCapture()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
             Boolean needsUpdate = false;
 
-            if (Program.SettingsLocal.Capture_Directory != this.advancedPathControlSaveCapture.Path)
+            if (VideoCapture_Program.Settings.Capture_Directory != this.advancedPathControlSaveCapture.Path)
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Capture_HighResolution != this.cbSaveCaptureHighRes.Checked)
+            else if (VideoCapture_Program.Settings.Capture_HighResolution != this.cbSaveCaptureHighRes.Checked)
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Capture_PreserveSourceFormat != this.checkBoxMaximumCaptureQuality.Checked)
+            else if (VideoCapture_Program.Settings.Capture_PreserveSourceFormat != this.checkBoxMaximumCaptureQuality.Checked)
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Application_CheckForUpdates != this.checkBoxCheckforUpdatesonstart.Checked)
+            else if (VideoCapture_Program.Settings.Application_CheckForUpdates != this.checkBoxCheckforUpdatesonstart.Checked)
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Video_Brightness != this.SliderValueToValue(this.trackBarImageBrightness))
+            else if (VideoCapture_Program.Settings.Video_Brightness != this.SliderValueToValue(this.trackBarImageBrightness))
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Video_Contrast != this.SliderValueToValue(this.trackBarImageContrast))
+            else if (VideoCapture_Program.Settings.Video_Contrast != this.SliderValueToValue(this.trackBarImageContrast))
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Video_Saturation != this.SliderValueToValue(this.trackBarImageSaturation))
+            else if (VideoCapture_Program.Settings.Video_Saturation != this.SliderValueToValue(this.trackBarImageSaturation))
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Video_Hue != this.SliderValueToValue(this.trackBarImageHue))
+            else if (VideoCapture_Program.Settings.Video_Hue != this.SliderValueToValue(this.trackBarImageHue))
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Audio_Gain != this.trackBarAudioGain.Value)
+            else if (VideoCapture_Program.Settings.Audio_Gain != this.trackBarAudioGain.Value)
             {
                 needsUpdate = true;
             }
-            else if (Program.SettingsLocal.Preview_ForceYUY2 != this.checkBoxACPTPass.Checked)
+            else if (VideoCapture_Program.Settings.Preview_ForceYUY2 != this.checkBoxACPTPass.Checked)
             {
                 needsUpdate = true;
             }
@@ -501,32 +501,32 @@ namespace VideoCapture.VideoCaptureUI
 
         private void OnUpdateVideo_UI()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
-            this.trackBarImageBrightness.Value = this.ValueToSliderValue(Program.SettingsLocal.Video_Brightness, this.trackBarImageBrightness);
-            this.trackBarImageContrast.Value = this.ValueToSliderValue(Program.SettingsLocal.Video_Contrast, this.trackBarImageContrast);
-            this.trackBarImageSaturation.Value = this.ValueToSliderValue(Program.SettingsLocal.Video_Saturation, this.trackBarImageSaturation);
-            this.trackBarImageHue.Value = this.ValueToSliderValue(Program.SettingsLocal.Video_Hue, this.trackBarImageHue);
+            this.trackBarImageBrightness.Value = this.ValueToSliderValue(VideoCapture_Program.Settings.Video_Brightness, this.trackBarImageBrightness);
+            this.trackBarImageContrast.Value = this.ValueToSliderValue(VideoCapture_Program.Settings.Video_Contrast, this.trackBarImageContrast);
+            this.trackBarImageSaturation.Value = this.ValueToSliderValue(VideoCapture_Program.Settings.Video_Saturation, this.trackBarImageSaturation);
+            this.trackBarImageHue.Value = this.ValueToSliderValue(VideoCapture_Program.Settings.Video_Hue, this.trackBarImageHue);
         }
 
         private void OnESCSaveImageSettings()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
-            Program.SettingsLocal.Video_Brightness = this.SliderValueToValue(this.trackBarImageBrightness);
-            Program.SettingsLocal.Video_Contrast = this.SliderValueToValue(this.trackBarImageContrast);
-            Program.SettingsLocal.Video_Saturation = this.SliderValueToValue(this.trackBarImageSaturation);
-            Program.SettingsLocal.Video_Hue = this.SliderValueToValue(this.trackBarImageHue);
+            VideoCapture_Program.Settings.Video_Brightness = this.SliderValueToValue(this.trackBarImageBrightness);
+            VideoCapture_Program.Settings.Video_Contrast = this.SliderValueToValue(this.trackBarImageContrast);
+            VideoCapture_Program.Settings.Video_Saturation = this.SliderValueToValue(this.trackBarImageSaturation);
+            VideoCapture_Program.Settings.Video_Hue = this.SliderValueToValue(this.trackBarImageHue);
         }
 
         private void OnESCApplyImageSettings()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
-            Program.VideoCaptureDevice.Video_SetBrightness(Program.SettingsLocal.Video_Brightness);
-            Program.VideoCaptureDevice.Video_SetContrast(Program.SettingsLocal.Video_Contrast);
-            Program.VideoCaptureDevice.Video_SetSaturation(Program.SettingsLocal.Video_Saturation);
-            Program.VideoCaptureDevice.Video_SetHue(Program.SettingsLocal.Video_Hue);
+            VideoCapture_Program.Device.Video_SetBrightness(VideoCapture_Program.Settings.Video_Brightness);
+            VideoCapture_Program.Device.Video_SetContrast(VideoCapture_Program.Settings.Video_Contrast);
+            VideoCapture_Program.Device.Video_SetSaturation(VideoCapture_Program.Settings.Video_Saturation);
+            VideoCapture_Program.Device.Video_SetHue(VideoCapture_Program.Settings.Video_Hue);
         }
 
         private void BrightnessSliderValueChanged(object sender, EventArgs e)
@@ -536,7 +536,7 @@ namespace VideoCapture.VideoCaptureUI
             this.ImageBrightness.Text = this.trackBarImageBrightness.Value.ToString();
             if (Initialized == false)
             {
-                Program.VideoCaptureDevice.Video_SetBrightness(this.SliderValueToValue(this.trackBarImageBrightness));
+                VideoCapture_Program.Device.Video_SetBrightness(this.SliderValueToValue(this.trackBarImageBrightness));
             }
             this.OnChangedCapture();
         }
@@ -546,7 +546,7 @@ namespace VideoCapture.VideoCaptureUI
             this.ImageContrast.Text = this.trackBarImageContrast.Value.ToString();
             if (this.Initialized == false)
             {
-                Program.VideoCaptureDevice.Video_SetContrast(this.SliderValueToValue(this.trackBarImageContrast));
+                VideoCapture_Program.Device.Video_SetContrast(this.SliderValueToValue(this.trackBarImageContrast));
             }
             this.OnChangedCapture();
         }
@@ -556,7 +556,7 @@ namespace VideoCapture.VideoCaptureUI
             this.ImageSaturation.Text = this.trackBarImageSaturation.Value.ToString();
             if (Initialized == false)
             {
-                Program.VideoCaptureDevice.Video_SetSaturation(this.SliderValueToValue(this.trackBarImageSaturation));
+                VideoCapture_Program.Device.Video_SetSaturation(this.SliderValueToValue(this.trackBarImageSaturation));
             }
             this.OnChangedCapture();
         }
@@ -566,7 +566,7 @@ namespace VideoCapture.VideoCaptureUI
             this.ImageHue.Text = this.trackBarImageHue.Value.ToString();
             if (Initialized == false)
             {
-                Program.VideoCaptureDevice.Video_SetHue(this.SliderValueToValue(this.trackBarImageHue));
+                VideoCapture_Program.Device.Video_SetHue(this.SliderValueToValue(this.trackBarImageHue));
             }
             this.OnChangedCapture();
         }
@@ -590,24 +590,24 @@ namespace VideoCapture.VideoCaptureUI
 
         private void OnUpdateAudio_Controls()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
             // The stored gain is cast to int for the slider, whose range is -12..12.
-            this.trackBarAudioGain.Value = (Int32)Program.SettingsLocal.Audio_Gain;
+            this.trackBarAudioGain.Value = (Int32)VideoCapture_Program.Settings.Audio_Gain;
         }
 
         private void OnESCSaveAudioSettings()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
-            Program.SettingsLocal.Audio_Gain = this.trackBarAudioGain.Value;
+            VideoCapture_Program.Settings.Audio_Gain = this.trackBarAudioGain.Value;
         }
 
         private void OnESCApplyAudioSettings()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
-            Program.VideoCaptureDevice.Audio_SetAnalogGain(Program.SettingsLocal.Audio_Gain);
+            VideoCapture_Program.Device.Audio_SetAnalogGain(VideoCapture_Program.Settings.Audio_Gain);
         }
 
         private void trackBarAudioGain_BasicValueChanged(object sender, EventArgs e)
@@ -617,7 +617,7 @@ namespace VideoCapture.VideoCaptureUI
 
             if (Initialized == false)
             {
-                Program.VideoCaptureDevice.Audio_SetAnalogGain(this.trackBarAudioGain.Value);
+                VideoCapture_Program.Device.Audio_SetAnalogGain(this.trackBarAudioGain.Value);
             }
 
             this.OnChangedCapture();
@@ -629,16 +629,16 @@ namespace VideoCapture.VideoCaptureUI
 
         private void OnUpdateAdvanced_UI()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
-            this.checkBoxACPTPass.Checked = Program.SettingsLocal.Preview_ForceYUY2;
+            this.checkBoxACPTPass.Checked = VideoCapture_Program.Settings.Preview_ForceYUY2;
         }
 
         private void OnESCSaveAdvancedSettings()
         {
-            if (Program.SettingsLocal == null) return;
+            if (VideoCapture_Program.Settings == null) return;
 
-            Program.SettingsLocal.Preview_ForceYUY2 = this.checkBoxACPTPass.Checked;
+            VideoCapture_Program.Settings.Preview_ForceYUY2 = this.checkBoxACPTPass.Checked;
         }
 
         /// <summary>
@@ -646,7 +646,7 @@ namespace VideoCapture.VideoCaptureUI
         /// </summary>
         private void OnESCApplyAdvancedSettings()
         {
-            Program.VideoCaptureDevice.SetForceYUY2(Program.SettingsLocal.Preview_ForceYUY2);
+            VideoCapture_Program.Device.SetForceYUY2(VideoCapture_Program.Settings.Preview_ForceYUY2);
         }
 
         private void OnChangedForceYUY2(object sender, EventArgs e)
@@ -655,7 +655,7 @@ namespace VideoCapture.VideoCaptureUI
 
             // The colour-format choice is previewed on the device immediately. It is only written
             // to the settings on OK.
-            Program.VideoCaptureDevice.SetForceYUY2(this.checkBoxACPTPass.Checked);
+            VideoCapture_Program.Device.SetForceYUY2(this.checkBoxACPTPass.Checked);
 
             this.OnChangedCapture();
         }
