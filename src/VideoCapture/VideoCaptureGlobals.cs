@@ -8,6 +8,12 @@ namespace VideoCapture
 	/// </summary>
 	public static class VideoCaptureGlobals
 	{
+		/// <summary>The program's device (VideoCapture_Program.Device).</summary>
+		public static Obvoto.VideoCapture.VideoCaptureApiEx VIDEOCAPTUREEX { get { return VideoCapture_Program.Device; } }
+
+		/// <summary>The program's settings (VideoCapture_Program.Settings); null once the program has saved them at its end.</summary>
+		public static SettingsContainer SETTINGS { get { return VideoCapture_Program.Settings; } }
+
 		public const string PRODUCT_NAME_LONG = "Obvoto Video Capture";
 		public const string COMPANY_NAME_SHORT = "Obvoto";
 		public const string COMPANY_HOMEPAGE = "http://www.capturevendor.example/";
