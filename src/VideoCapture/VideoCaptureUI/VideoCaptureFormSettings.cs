@@ -101,7 +101,7 @@ namespace VideoCapture.VideoCaptureUI
             this.labelImageContrast.Text = Obvoto.BaseClasses.Localization.Loc.GetString("VideoCaptureSettingsDialog_Contrast") + ":";
             this.labelImageSaturation.Text = Obvoto.BaseClasses.Localization.Loc.GetString("VideoCaptureSettingsDialog_Saturation") + ":";
             this.labelImageHue.Text = Obvoto.BaseClasses.Localization.Loc.GetString("VideoCaptureSettingsDialog_Hue") + ":";
-            this.labelAudioGain.Text = Obvoto.BaseClasses.Localization.Loc.GetString("VideoCaptureSettingsDialog_Reset") + ":";
+            this.labelAudioGain.Text = Obvoto.BaseClasses.Localization.Loc.GetString("VideoCaptureSettingsDialog_AudioGain") + ":";
 
             this.buttonOK.Text = Obvoto.BaseClasses.Localization.Loc.GetString("OK");
             this.buttonCancel.Text = Obvoto.BaseClasses.Localization.Loc.GetString("Cancel");
@@ -779,7 +779,7 @@ namespace VideoCapture.VideoCaptureUI
             this.tabPageGeneral.Name = "tabPageGeneral";
             this.tabPageGeneral.Size = new System.Drawing.Size(561, 200);
             this.tabPageGeneral.TabIndex = 0;
-            this.tabPageGeneral.Text = "";
+            this.tabPageGeneral.Text = "VideoCaptureSettingsDialog_TabGeneral";
             this.tabPageGeneral.UseVisualStyleBackColor = true;
             // 
             // tableLayoutPanelGeneral
@@ -829,7 +829,7 @@ namespace VideoCapture.VideoCaptureUI
             this.labelSaveCapture.Name = "labelSaveCapture";
             this.labelSaveCapture.Size = new System.Drawing.Size(194, 24);
             this.labelSaveCapture.TabIndex = 0;
-            this.labelSaveCapture.Text = "";
+            this.labelSaveCapture.Text = "VideoCaptureSettingsDialog_SaveCapture";
             this.labelSaveCapture.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // comboBoxSave
@@ -869,7 +869,7 @@ namespace VideoCapture.VideoCaptureUI
             this.checkBoxCheckforUpdatesonstart.Name = "checkBoxCheckforUpdatesonstart";
             this.checkBoxCheckforUpdatesonstart.Size = new System.Drawing.Size(341, 19);
             this.checkBoxCheckforUpdatesonstart.TabIndex = 5;
-            this.checkBoxCheckforUpdatesonstart.Text = "";
+            this.checkBoxCheckforUpdatesonstart.Text = "VideoCaptureSettingsDialog_CheckForUpdates";
             this.checkBoxCheckforUpdatesonstart.UseVisualStyleBackColor = true;
             this.checkBoxCheckforUpdatesonstart.CheckedChanged += new System.EventHandler(this.checkBoxCheckforUpdatesonstart_CheckedChanged);
             // 
@@ -883,7 +883,7 @@ namespace VideoCapture.VideoCaptureUI
             this.cbSaveCaptureHighRes.Name = "cbSaveCaptureHighRes";
             this.cbSaveCaptureHighRes.Size = new System.Drawing.Size(341, 19);
             this.cbSaveCaptureHighRes.TabIndex = 3;
-            this.cbSaveCaptureHighRes.Text = "";
+            this.cbSaveCaptureHighRes.Text = "VideoCaptureSettingsDialog_HighResolution";
             this.cbSaveCaptureHighRes.UseVisualStyleBackColor = true;
             this.cbSaveCaptureHighRes.CheckedChanged += new System.EventHandler(this.cbSaveCaptureHighRes_CheckedChanged);
             // 
@@ -897,7 +897,7 @@ namespace VideoCapture.VideoCaptureUI
             this.checkBoxMaximumCaptureQuality.Name = "checkBoxMaximumCaptureQuality";
             this.checkBoxMaximumCaptureQuality.Size = new System.Drawing.Size(341, 19);
             this.checkBoxMaximumCaptureQuality.TabIndex = 4;
-            this.checkBoxMaximumCaptureQuality.Text = "";
+            this.checkBoxMaximumCaptureQuality.Text = "VideoCaptureSettingsDialog_PreserveSourceFormat";
             this.checkBoxMaximumCaptureQuality.UseVisualStyleBackColor = true;
             this.checkBoxMaximumCaptureQuality.CheckedChanged += new System.EventHandler(this.CommonCheckedChanged);
             // 
@@ -910,7 +910,7 @@ namespace VideoCapture.VideoCaptureUI
             this.tabPageImage.Name = "tabPageImage";
             this.tabPageImage.Size = new System.Drawing.Size(561, 200);
             this.tabPageImage.TabIndex = 1;
-            this.tabPageImage.Text = "";
+            this.tabPageImage.Text = "VideoCaptureSettingsDialog_TabImage";
             this.tabPageImage.UseVisualStyleBackColor = true;
             // 
             // tableLayoutPanelImage
@@ -970,7 +970,7 @@ namespace VideoCapture.VideoCaptureUI
             this.ImageHue.Name = "ImageHue";
             this.ImageHue.Size = new System.Drawing.Size(35, 23);
             this.ImageHue.TabIndex = 11;
-            this.ImageHue.Text = "";
+            this.ImageHue.Text = "0";
             this.ImageHue.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // ImageSaturation
@@ -982,7 +982,7 @@ namespace VideoCapture.VideoCaptureUI
             this.ImageSaturation.Name = "ImageSaturation";
             this.ImageSaturation.Size = new System.Drawing.Size(35, 23);
             this.ImageSaturation.TabIndex = 8;
-            this.ImageSaturation.Text = "";
+            this.ImageSaturation.Text = "0";
             this.ImageSaturation.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // ImageContrast
@@ -994,7 +994,7 @@ namespace VideoCapture.VideoCaptureUI
             this.ImageContrast.Name = "ImageContrast";
             this.ImageContrast.Size = new System.Drawing.Size(35, 23);
             this.ImageContrast.TabIndex = 5;
-            this.ImageContrast.Text = "";
+            this.ImageContrast.Text = "0";
             this.ImageContrast.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // ImageBrightness
@@ -1006,7 +1006,7 @@ namespace VideoCapture.VideoCaptureUI
             this.ImageBrightness.Name = "ImageBrightness";
             this.ImageBrightness.Size = new System.Drawing.Size(35, 23);
             this.ImageBrightness.TabIndex = 2;
-            this.ImageBrightness.Text = "";
+            this.ImageBrightness.Text = "0";
             this.ImageBrightness.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // labelImageHue
@@ -1125,7 +1125,7 @@ namespace VideoCapture.VideoCaptureUI
             this.buttonImageReset.Name = "buttonImageReset";
             this.buttonImageReset.Size = new System.Drawing.Size(120, 23);
             this.buttonImageReset.TabIndex = 12;
-            this.buttonImageReset.Text = "";
+            this.buttonImageReset.Text = "VideoCaptureSettingsDialog_Reset";
             this.buttonImageReset.UseVisualStyleBackColor = true;
             this.buttonImageReset.Click += new System.EventHandler(this.buttonImageReset_Click);
             // 
@@ -1138,7 +1138,7 @@ namespace VideoCapture.VideoCaptureUI
             this.tabPageAudio.Name = "tabPageAudio";
             this.tabPageAudio.Size = new System.Drawing.Size(561, 200);
             this.tabPageAudio.TabIndex = 2;
-            this.tabPageAudio.Text = "";
+            this.tabPageAudio.Text = "VideoCaptureSettingsDialog_TabAudio";
             this.tabPageAudio.UseVisualStyleBackColor = true;
             // 
             // tableLayoutPanelAudio
@@ -1205,7 +1205,7 @@ namespace VideoCapture.VideoCaptureUI
             this.labelAudioGainPanelMultiplierValue.Name = "labelAudioGainPanelMultiplierValue";
             this.labelAudioGainPanelMultiplierValue.Size = new System.Drawing.Size(155, 23);
             this.labelAudioGainPanelMultiplierValue.TabIndex = 2;
-            this.labelAudioGainPanelMultiplierValue.Text = "";
+            this.labelAudioGainPanelMultiplierValue.Text = "0dB";
             this.labelAudioGainPanelMultiplierValue.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // tabPageAdvanced
@@ -1216,7 +1216,7 @@ namespace VideoCapture.VideoCaptureUI
             this.tabPageAdvanced.Name = "tabPageAdvanced";
             this.tabPageAdvanced.Size = new System.Drawing.Size(561, 200);
             this.tabPageAdvanced.TabIndex = 3;
-            this.tabPageAdvanced.Text = "";
+            this.tabPageAdvanced.Text = "VideoCaptureSettingsDialog_TabAdvanced";
             this.tabPageAdvanced.UseVisualStyleBackColor = true;
             // 
             // tableLayoutPanelAdvanced
@@ -1254,7 +1254,7 @@ namespace VideoCapture.VideoCaptureUI
             this.checkBoxACPTPass.Name = "checkBoxACPTPass";
             this.checkBoxACPTPass.Size = new System.Drawing.Size(391, 19);
             this.checkBoxACPTPass.TabIndex = 6;
-            this.checkBoxACPTPass.Text = "";
+            this.checkBoxACPTPass.Text = "VideoCaptureSettingsDialog_ForceYUY2";
             this.checkBoxACPTPass.UseVisualStyleBackColor = true;
             this.checkBoxACPTPass.CheckedChanged += new System.EventHandler(this.OnChangedForceYUY2);
             // 
