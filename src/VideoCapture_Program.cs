@@ -126,6 +126,7 @@ static class VideoCapture_Program
 		// keeps the reference alive for the whole run of Main, so the name stays held until the
 		// process ends.
 		mSingleInstance_Mutex = new Mutex(true, "Obvoto.VideoCaptureMutex", out bCreateNewMutex);
+		bCreateNewMutex = bCreateNewMutex && Common.LockInstance("Obvoto.VideoCaptureMutex");
 		if (bCreateNewMutex == false)
 		{
 			// A second instance started with either silent switch exits with no dialog, so a

@@ -43,6 +43,35 @@ namespace Obvoto.BaseClasses
     }
 
     /// <summary>
+    /// The file of the lock LockInstance took; kept open, as closing it ends the lock.
+    /// </summary>
+    private static FileStream instanceLock;
+
+    /// <summary>
+    /// Take a lock that one process of the user can hold at a time, until it ends: a lock on the file
+    /// "name.lock" in the user's application-data folder (under Mono a named Mutex is seen by its own
+    /// process only).
+    /// </summary>
+    /// <returns>False when another process holds the lock.</returns>
+    public static bool LockInstance(string name)
+    {
+      string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+      Directory.CreateDirectory(folder);
+      FileStream file = new FileStream(Path.Combine(folder, name + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+      try
+      {
+        file.Lock(0, 1);
+      }
+      catch (IOException)
+      {
+        file.Dispose();
+        return false;
+      }
+      instanceLock = file;
+      return true;
+    }
+
+    /// <summary>
     /// The program registered to open files of an extension (HKEY_CLASSES_ROOT\.ext, then the open
     /// command of its file type).
     /// </summary>
