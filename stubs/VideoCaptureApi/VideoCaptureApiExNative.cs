@@ -569,7 +569,8 @@ namespace Obvoto.VideoCapture
             StandInVideoFile.WriteHeader(captureWriter, null);
             captureFile = filename;
             captureClock = Stopwatch.StartNew();
-            framesWritten = lastStateMs = 0;
+            framesWritten = 0;
+            lastStateMs = -1000; // the first state comes with the first tick, then one a second
             started = true;
             int run = ++captureRun;
             Schedule(100, delegate { CaptureTick(run); });
@@ -628,8 +629,8 @@ namespace Obvoto.VideoCapture
       bool stopped = captureWriter != null;
       if (stopped)
       {
+        // No state after the stop: the record page takes every state as a running recording.
         WriteDueFrames();
-        PostCaptureState();
         captureWriter.Close();
         captureWriter = null;
         ++captureRun;
