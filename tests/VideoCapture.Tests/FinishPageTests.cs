@@ -10,6 +10,7 @@ using Obvoto.BaseClasses.Localization;
 using Obvoto.BaseClasses.YouTube;
 using VideoCapture.VideoCaptureUI;
 using Xunit;
+using static VideoCapture.Tests.ProgramHarness;
 
 namespace VideoCapture.Tests
 {
@@ -45,11 +46,6 @@ namespace VideoCapture.Tests
 			Environment.SetEnvironmentVariable("VIDEOCAPTURE_STANDIN_DIR", null);
 			if (Directory.Exists(standIns))
 				Directory.Delete(standIns, true);
-		}
-
-		private static T Find<T>(Control parent) where T : Control
-		{
-			return parent.Controls.OfType<T>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
 		}
 
 		private void Run(string action)

@@ -11,6 +11,7 @@ using Obvoto.BaseClasses.UI;
 using Obvoto.VideoCapture;
 using VideoCapture.VideoCaptureUI;
 using Xunit;
+using static VideoCapture.Tests.ProgramHarness;
 
 namespace VideoCapture.Tests
 {
@@ -352,11 +353,6 @@ namespace VideoCapture.Tests
 		private static T Find<T>(Control root, string name) where T : Control
 		{
 			return (T)root.Controls.Find(name, true).Single();
-		}
-
-		private static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
 		private static void Press(Form form, Keys keys)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Obvoto.BaseClasses.Localization;
@@ -92,6 +93,28 @@ namespace VideoCapture.Tests
 				form.Close();
 				form.Dispose();
 			}
+		}
+
+		/// <summary>
+		/// The first control of the type below the parent, at any depth.
+		/// </summary>
+		public static T Find<T>(Control parent) where T : Control
+		{
+			foreach (Control child in parent.Controls)
+			{
+				T found = child as T ?? Find<T>(child);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A private field of a form, page or dialog.
+		/// </summary>
+		public static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
 		/// <summary>

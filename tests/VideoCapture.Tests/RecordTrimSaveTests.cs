@@ -13,6 +13,7 @@ using Obvoto.BaseClasses.UI;
 using Obvoto.VideoCapture;
 using VideoCapture.VideoCaptureUI;
 using Xunit;
+using static VideoCapture.Tests.ProgramHarness;
 
 namespace VideoCapture.Tests
 {
@@ -33,22 +34,6 @@ namespace VideoCapture.Tests
 			settings.Capture_Duration = 60;
 			settings.Capture_MinFreeHardDiskSpaceKB = 500UL * 1024;
 			ProgramHarness.Close(form);
-		}
-
-		private static T Find<T>(Control parent) where T : Control
-		{
-			foreach (Control child in parent.Controls)
-			{
-				T found = child as T ?? Find<T>(child);
-				if (found != null)
-					return found;
-			}
-			return null;
-		}
-
-		private static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, Private).GetValue(owner);
 		}
 
 		private static void Pump(int milliseconds)

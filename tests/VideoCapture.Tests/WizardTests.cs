@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using VideoCapture.VideoCaptureUI;
 using Xunit;
+using static VideoCapture.Tests.ProgramHarness;
 
 namespace VideoCapture.Tests
 {
@@ -255,17 +256,6 @@ namespace VideoCapture.Tests
 			info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(folder, "config");
 			info.EnvironmentVariables["TMPDIR"] = folder;
 			return Process.Start(info);
-		}
-
-		private static T Find<T>(Control parent) where T : Control
-		{
-			foreach (Control child in parent.Controls)
-			{
-				T found = child as T ?? Find<T>(child);
-				if (found != null)
-					return found;
-			}
-			return null;
 		}
 
 		private class TracedPage : VideoCapturePageBase
