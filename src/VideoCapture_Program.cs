@@ -718,6 +718,7 @@ static class VideoCapture_Program
 			return;
 
 		string strFolder = key.GetValue("INSTALL_FOLDER_VALUE") as string;
+		key.Close();
 		if (String.IsNullOrEmpty(strFolder))
 			return;
 
@@ -765,7 +766,9 @@ static class VideoCapture_Program
 			Bitmap bitmap = new Bitmap(10, 10);
 			Graphics gr = Graphics.FromImage(bitmap);
 			string strText = toolTip.GetToolTip(e.AssociatedControl);
-			SizeF size = gr.MeasureString(strText, new Font("Arial", 9), (int)VideoCaptureGlobals.TOOLTIPS_MAX_WIDTH);
+			Font font = new Font("Arial", 9);
+			SizeF size = gr.MeasureString(strText, font, (int)VideoCaptureGlobals.TOOLTIPS_MAX_WIDTH);
+			font.Dispose();
 			int nHeight = (int)size.Height;
 			if (gr.DpiY >= 144)
 				nHeight += 9;

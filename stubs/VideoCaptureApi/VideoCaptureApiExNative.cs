@@ -933,9 +933,9 @@ namespace Obvoto.VideoCapture
     {
       Enqueue(delegate
       {
-        // The timeshift player (1) is not simulated; its replies carry a negative id.
+        // The timeshift player (1) is not simulated; its replies carry its id and no success.
         VIDEO_CAPTURE_PLAYBACK_STATE state = new VIDEO_CAPTURE_PLAYBACK_STATE();
-        state.PlayerId = playerId == 0 ? 0 : -1;
+        state.PlayerId = playerId;
         state.Success = playerId == 0 && clip != null;
         if (state.Success)
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Obvoto.VideoCapture;
 using Xunit;
@@ -190,6 +191,44 @@ namespace VideoCapture.Tests
 
 			Assert.Equal(1, closedEvents);
 			Assert.Equal(0, snapshots);
+		}
+
+		[Fact]
+		public void TimeshiftRepliesReachTheTimeshiftPlayerAndFileRepliesTheFilePlayer()
+		{
+			List<string> events = new List<string>();
+			api.FilePlayer.OnSpeedChanged += speed => events.Add("file speed " + speed);
+			api.TimeshiftPlayer.OnSpeedChanged += speed => events.Add("timeshift speed " + speed);
+			api.FilePlayer.OnApi_PlayerGetPlaybackState += state => events.Add("file state");
+			api.TimeshiftPlayer.OnApi_PlayerGetPlaybackState += state => events.Add("timeshift state");
+			MethodInfo callback = typeof(VideoCaptureApiEx).GetMethod("VideoCaptureApiEx_Callback", BindingFlags.NonPublic | BindingFlags.Instance);
+			foreach (int playerId in new[] { 1, 0 })
+			{
+				VIDEO_CAPTURE_PLAYER_INT_RESPONSE reply = new VIDEO_CAPTURE_PLAYER_INT_RESPONSE();
+				reply.PlayerId = playerId;
+				reply.Value = 10 + playerId;
+				IntPtr data = Marshal.AllocHGlobal(Marshal.SizeOf(reply));
+				Marshal.StructureToPtr(reply, data, false);
+				callback.Invoke(api, new object[] { VideoCapture_Message.PlayerSpeedChanged, data, Marshal.SizeOf(reply), IntPtr.Zero });
+				Marshal.FreeHGlobal(data);
+			}
+			api.Player_GetPlaybackState(1);
+			api.Player_GetPlaybackState(0);
+
+			Assert.True(WaitFor(() => events.Count == 4));
+			Assert.Equal(new[] { "timeshift speed 11", "file speed 10", "timeshift state", "file state" }, events);
+		}
+
+		[Fact]
+		public void PropertyItemsThatDifferOnlyInTheCaptureDeviceAreNotEqual()
+		{
+			VideoCapture_PropertyItem item = new VideoCapture_PropertyItem();
+			item.captureDevice = "Device 1";
+			VideoCapture_PropertyItem other = item;
+			other.captureDevice = "Device 2";
+
+			Assert.False(item == other);
+			Assert.False(item.Equals(other));
 		}
 	}
 }

@@ -125,10 +125,11 @@ namespace VideoCapture.Tests
 		}
 
 		/// <summary>The device reports the state of the recording.</summary>
-		private static void DeviceReportsRecordingState(ulong durationMs)
+		private static void DeviceReportsRecordingState(ulong durationMs, ulong freeDiskSpaceKB = 0)
 		{
 			VideoCapture_RecordingState state = new VideoCapture_RecordingState();
 			state.recordingDurationMs = durationMs;
+			state.freeDiskSpaceKB = freeDiskSpaceKB;
 			int size = Marshal.SizeOf(state);
 			IntPtr data = Marshal.AllocHGlobal(size);
 			Marshal.StructureToPtr(state, data, false);
@@ -160,15 +161,54 @@ namespace VideoCapture.Tests
 
 			Assert.Empty(Save());
 
-			// The marks at 1 s and 2 s snap to the next GOP starts at 1.2 s and 2.4 s.
+			// The mark at 1 s snaps to the next GOP start at 1.2 s; the one at 2 s is a GOP start.
 			string output = settings.GetOutputFilePath(false);
 			StandInVideoFile saved = StandInVideoFile.Read(output);
-			Assert.Equal(recording.Frames.Where(f => f.TimeMs >= 1200 && f.TimeMs < 2400).Select(f => f.Colour), saved.Frames.Select(f => f.Colour));
+			Assert.Equal(recording.Frames.Where(f => f.TimeMs >= 1200 && f.TimeMs < 2000).Select(f => f.Colour), saved.Frames.Select(f => f.Colour));
 			Assert.Equal(settings.MovieName, Encoding.UTF8.GetString(saved.Metadata["title"]));
 			using (Bitmap cover = new Bitmap(new MemoryStream(saved.Metadata["cover"])))
 				Assert.Equal(saved.Frames[0].Colour.ToArgb(), cover.GetPixel(256, 372).ToArgb());
 			Assert.Equal(output, Field<PathBreadCrumbControl>(Find<VideoCapturePageFinishUp>(form), "tray_path").Path);
 			Assert.Empty(Directory.GetFiles(settings.CapturePathTemp));
+		}
+
+		[Fact]
+		public void MarksLeftAtTheEndsSaveTheRecordingFromItsFirstFrame()
+		{
+			RecordToTrimPage(1500);
+			StandInVideoFile recording = StandInVideoFile.Read(settings.CaptureFilename);
+			long end = (long)Timeline.MaxPosition * 250;
+
+			Assert.Empty(Save());
+
+			StandInVideoFile saved = StandInVideoFile.Read(settings.GetOutputFilePath(false));
+			Assert.Equal(recording.Frames.Take(saved.Frames.Count).Select(f => f.Colour), saved.Frames.Select(f => f.Colour));
+			Assert.True(saved.Frames.Count >= recording.Frames.Count(f => f.TimeMs < end));
+		}
+
+		/// <summary>
+		/// The UI thread is busy when the multiplexer starts, and the short job has ended before the
+		/// dialog handles the start.
+		/// </summary>
+		[Fact]
+		public void SaveEndsWhenTheRemuxStopsBeforeTheDialogHandlesItsStart()
+		{
+			RecordToTrimPage(1000);
+			IntPtrDelegate busy = handle => form.BeginInvoke((MethodInvoker)(() => System.Threading.Thread.Sleep(2000)));
+			DateTime giveUp = DateTime.Now.AddSeconds(8);
+			VideoCapture_Program.Device.MultiplexerStarted += busy;
+			// A dialog that waits for a stop it has missed would stay open: it is ended as by its timeout.
+			try
+			{
+				using (ProgramHarness.OnDialog<VideoCaptureFormRemultiplex>(d => DateTime.Now > giveUp,
+					d => typeof(VideoCaptureFormRemultiplex).GetMethod("OnTimeout", Private).Invoke(d, new object[] { null, EventArgs.Empty })))
+					Assert.Empty(Save());
+			}
+			finally
+			{
+				VideoCapture_Program.Device.MultiplexerStarted -= busy;
+			}
+			Assert.True(File.Exists(settings.GetOutputFilePath(false)));
 		}
 
 		[Fact]
@@ -200,6 +240,9 @@ namespace VideoCapture.Tests
 			using (CloseMessageBoxes(boxes))
 			{
 				settings.Capture_MinFreeHardDiskSpaceKB = freeKB * 2;
+				// Two states before the stop is done: the second one neither stops again nor warns again.
+				DeviceReportsRecordingState(2000, freeKB);
+				DeviceReportsRecordingState(2000, freeKB);
 				Assert.True(ProgramHarness.WaitFor(() => form.CurrentPageId == WizardPageId.Edit && boxes.Count > 0));
 				Pump(1200);
 			}
@@ -249,7 +292,7 @@ namespace VideoCapture.Tests
 			RecordToTrimPage(1000);
 			using (ProgramHarness.OnDialog<VideoCaptureFormRemultiplex>(
 				d => Field<ProgressBar>(d, "m_progressBar").Value > 0, d => Field<Button>(d, "m_cancelButton").PerformClick()))
-				Assert.Equal(new[] { Loc.GetString("DialogTrimErrorMessage") }, Save());
+				Assert.Equal(new[] { Loc.GetString("DialogTrimErrorTitle") }, Save());
 			Assert.False(File.Exists(settings.GetOutputFilePath(false)));
 			Assert.Empty(Directory.GetFiles(settings.CapturePathTemp));
 		}

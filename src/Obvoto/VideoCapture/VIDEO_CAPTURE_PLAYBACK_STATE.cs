@@ -4,7 +4,7 @@ namespace Obvoto.VideoCapture
   using System.Runtime.InteropServices;
 
   /// <summary>
-  /// Playback state of a player; a negative PlayerId is the timeshift player.
+  /// Playback state of a player; PlayerId 0 is the file player, 1 the timeshift player.
   /// </summary>
   [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
   public struct VIDEO_CAPTURE_PLAYBACK_STATE

@@ -2896,9 +2896,8 @@ namespace Obvoto.VideoCapture
         VIDEO_CAPTURE_PLAYER_INT_RESPONSE response = (VIDEO_CAPTURE_PLAYER_INT_RESPONSE)Marshal.PtrToStructure(data, typeof(VIDEO_CAPTURE_PLAYER_INT_RESPONSE));
         Marshal.DestroyStructure(data, typeof(VIDEO_CAPTURE_PLAYER_INT_RESPONSE));
 
-        // A negative PlayerId selects the timeshift player, and zero or positive selects the file
-        // player.
-        VideoCaptureApiEx.Player player = response.PlayerId < 0 ? parent.TimeshiftPlayer : parent.FilePlayer;
+        // PlayerId 0 selects the file player, and any other id (1) the timeshift player.
+        VideoCaptureApiEx.Player player = response.PlayerId != 0 ? parent.TimeshiftPlayer : parent.FilePlayer;
         // Both players are public fields. If either has been set to null, the reply is dropped
         // here.
         if (player == null)
@@ -2939,9 +2938,9 @@ namespace Obvoto.VideoCapture
             VIDEO_CAPTURE_PLAYBACK_STATE state = (VIDEO_CAPTURE_PLAYBACK_STATE)Marshal.PtrToStructure(data, typeof(VIDEO_CAPTURE_PLAYBACK_STATE));
             Marshal.DestroyStructure(data, typeof(VIDEO_CAPTURE_PLAYBACK_STATE));
 
-            // This uses the same PlayerId rule as the int replies: negative goes to timeshift,
-            // otherwise to file. A null player is not checked here.
-            VideoCaptureApiEx.Player player = state.PlayerId < 0 ? parent.TimeshiftPlayer : parent.FilePlayer;
+            // This uses the same PlayerId rule as the int replies: 0 goes to file, otherwise to
+            // timeshift. A null player is not checked here.
+            VideoCaptureApiEx.Player player = state.PlayerId != 0 ? parent.TimeshiftPlayer : parent.FilePlayer;
             if (player.OnApi_PlayerGetPlaybackState != null)
               player.OnApi_PlayerGetPlaybackState(state);
             break;
@@ -2997,9 +2996,7 @@ namespace Obvoto.VideoCapture
                     Marshal.DestroyStructure(clipValues.clipList, typeof(VideoCapture_Clip));
                 }
 
-                // The payload is destroyed using the PlayerOpenResponse layout, although it was
-                // read as a VideoCapture_ClipList.
-                Marshal.DestroyStructure(data, typeof(VideoCapture_PlayerOpenResponse));
+                Marshal.DestroyStructure(data, typeof(VideoCapture_ClipList));
               }
 
               // This is raised whenever there is a subscriber, with or without clips.

@@ -98,6 +98,8 @@ namespace Obvoto.VideoCapture {
                 return false;
             if (item1.configuration != item2.configuration)
                 return false;
+            if (item1.captureDevice != item2.captureDevice)
+                return false;
 
             if (item1.description != item2.description)
                 return false;

@@ -250,7 +250,7 @@ namespace VideoCapture.Properties
         {
             get
             {
-                object obj = ResourceManager.GetObject("Success_16.", resourceCulture);
+                object obj = ResourceManager.GetObject("Success_16", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

@@ -404,7 +404,7 @@ namespace VideoCapture.VideoCaptureUI
 			if(check_recording)
 			{
 				string txt = string.Format( Loc.GetString("VideoCaptureFormMain_CloseApplication_Message"), VideoCaptureGlobals.PRODUCT_NAME_LONG );
-				DialogResult result = AdvancedMessageBox.Show("", txt, Loc.GetString("VideoCaptureFormMain_CloseApplication_Caption"), Loc.GetString("VideoCaptureFormMain_ButtonNextMode1"), Loc.GetString("VideoCaptureFormMain_CloseApplication_ButtonNo"), MessageBoxIcon.Warning);
+				DialogResult result = AdvancedMessageBox.Show("", Loc.GetString("VideoCaptureFormMain_CloseApplication_Caption"), txt, Loc.GetString("VideoCaptureFormMain_ButtonNextMode1"), Loc.GetString("VideoCaptureFormMain_CloseApplication_ButtonNo"), MessageBoxIcon.Warning);
 				if( DialogResult.OK != result )
 				{
 					e.Cancel = true; // Exit method, user doesn't want to to close this form.
@@ -562,8 +562,15 @@ namespace VideoCapture.VideoCaptureUI
 					return;
 				}
 				
-				bitmap.Save(filename, System.Drawing.Imaging.ImageFormat.Png);
-				bitmap.Dispose();
+				try
+				{
+					bitmap.Save(filename, System.Drawing.Imaging.ImageFormat.Png);
+				} catch(Exception e) {
+					ServiceContainer.ApiBroker.TraceLine(TraceLevel.Error, e.Message);
+					return;
+				} finally {
+					bitmap.Dispose();
+				}
 
 				// Display snapshot:
 				try
@@ -1055,6 +1062,7 @@ namespace VideoCapture.VideoCaptureUI
 
 			VideoCaptureFormSettings dialog = new VideoCaptureFormSettings( advancedMode );
 			DialogResult result = dialog.ShowDialog();
+			dialog.Dispose();
 			if(DialogResult.OK == result)
 			{
 					VideoCapture_EncoderSettings info = new VideoCapture_EncoderSettings();

@@ -172,6 +172,9 @@ namespace VideoCapture.VideoCaptureUI
         // Message handlers
         private void Mux_Started(IntPtr handle)
         {
+            // The handle is stored at once, so progress and stop messages that arrive before the
+            // helper below has run are still matched to this job.
+            m_handle = handle;
             // The multiplexer calls these handlers on a background thread, so all UI work is
             // marshalled to the form's thread with BeginInvoke.
             BeginInvoke((MethodInvoker)delegate
@@ -244,8 +247,8 @@ namespace VideoCapture.VideoCaptureUI
              // multiplexer reports that it started; a long remux that has started is never cut off
              // by it.
              m_timeoutTimer.Enabled = false;
-            // Until this runs, m_handle is IntPtr.Zero, so progress and stop messages that arrive
-            // earlier are ignored, and Cancel or closing passes a zero handle to Mux_Abort.
+            // Until Mux_Started has run, m_handle is IntPtr.Zero, so Cancel or closing passes a zero
+            // handle to Mux_Abort.
             m_handle = handle;
             // A zero handle means the job could not start, so the dialog closes at once with
             // Cancel and no stop message is expected.

@@ -366,7 +366,7 @@ namespace VideoCapture.VideoCaptureUI
             {
                 needsUpdate = true;
             }
-            else if (VideoCapture_Program.Settings.Capture_PreserveSourceFormat != this.checkBoxMaximumCaptureQuality.Checked)
+            else if (this.cbSaveCaptureHighRes.Checked && VideoCapture_Program.Settings.Capture_PreserveSourceFormat != this.checkBoxMaximumCaptureQuality.Checked)
             {
                 needsUpdate = true;
             }
@@ -666,6 +666,10 @@ namespace VideoCapture.VideoCaptureUI
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                toolTips.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -561,8 +561,8 @@ namespace VideoCapture.VideoCaptureUI
                 // trim error, and the recorded temp files are still deleted afterwards.
                 AdvancedMessageBox.Show(
                     "",
-                    Loc.GetString("DialogTrimErrorMessage"),
                     Loc.GetString("DialogTrimErrorTitle"),
+                    Loc.GetString("DialogTrimErrorMessage"),
                     Loc.GetString("DialogYouTubeWarningFileSizeButtonOk"),
                     MessageBoxIcon.Hand);
             }
@@ -612,7 +612,7 @@ namespace VideoCapture.VideoCaptureUI
                     // and Combine then gives just the bare executable name, which File.Exists
                     // checks against the current directory.
                     pathTemp = (string)Registry.GetValue(
-                        @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\MediaPlayer/",
+                        @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\MediaPlayer",
                         "Installation Directory",
                         "");
                 }
@@ -654,7 +654,7 @@ namespace VideoCapture.VideoCaptureUI
                 try
                 {
                     pathTemp = (string)Registry.GetValue(
-                        @"HKEY_LOCAL_MACHINE\SOFTWARE\Windows Live/Lives/MovieMaker",
+                        @"HKEY_LOCAL_MACHINE\SOFTWARE\Windows Live\Lives\MovieMaker",
                         "InstallationDirectory",
                         "");
                 }

@@ -22,6 +22,7 @@ namespace VideoCapture.VideoCaptureUI
 	public class VideoCapturePageRecord : VideoCapturePageBase
 	{
 		private bool m_IsRecording;
+		private bool m_IsStopping;
 
 		private IContainer components = null;
 		private CheckBox m_checkboxEnableTimer;
@@ -214,6 +215,8 @@ namespace VideoCapture.VideoCaptureUI
 				{
 					api.TraceIn(Name, "");
 
+					m_IsStopping = false;
+
 					if (isStopped)
 					{
 						api.TraceLine(TraceLevel.Info, "video recording stopped");
@@ -264,7 +267,9 @@ namespace VideoCapture.VideoCaptureUI
 			(
 				delegate ()
 				{
-					if (m_IsRecording)
+					// States that arrive while a requested stop is pending neither update the label
+					// nor stop the recording again.
+					if (m_IsRecording && !m_IsStopping)
 					{
 						string recordingDurationMsgPart = "";
 
@@ -429,6 +434,7 @@ namespace VideoCapture.VideoCaptureUI
 
 				api.Preview_MuteSound(true);
 
+				m_IsStopping = true;
 				api.Capture_StopCapturing();
 			}
 			else

@@ -168,12 +168,16 @@ namespace VideoCapture.VideoCaptureUI
 			}
 		}
 		/// <summary>
-		/// Called when playback reaches the end of the file. While playing, this pauses.
+		/// Called when playback reaches the end of the file. While playing, this pauses. The player
+		/// raises it on its own thread, so the work is marshalled to the UI thread.
 		/// </summary>
 		private void api_EndOfFile( int error_code )
 		{
-			if (true == isPlaying)
-				SetPlayback( true );
+			BeginInvoke( new MethodInvoker( () =>
+			{
+				if (true == isPlaying)
+					SetPlayback( true );
+			} ) );
 		}
 		#endregion
 		#region OnHide
@@ -745,19 +749,20 @@ namespace VideoCapture.VideoCaptureUI
 		
 		#region GetAdjustedMs
 		/// <summary>
-		/// Returns the first GOP start greater than inMs, or the last entry when none is greater,
-		/// or 0 when the list is empty. For example, with {0, 2000, 4000}, 2500 gives 4000 and 5000
-		/// gives 4000.
+		/// Returns the first GOP start at or after inMs, or inMs itself when there is none. For
+		/// example, with {0, 2000, 4000}, 0 gives 0, 2500 gives 4000 and 5000 gives 5000.
 		/// </summary>
 		private UInt64 GetAdjustedMs(UInt64 inMs)
 		{
-			UInt64	outMs			= 0;
+			UInt64	outMs			= inMs;
 			
 			for ( int i = 0; i < gopStartPositionsMs.Count; ++i )
 			{
-				outMs				= (UInt64)gopStartPositionsMs[ i ];
-				if ( (UInt64)gopStartPositionsMs[ i ] > inMs )
+				if ( (UInt64)gopStartPositionsMs[ i ] >= inMs )
+				{
+					outMs			= (UInt64)gopStartPositionsMs[ i ];
 					break;
+				}
 			}
 
 			return outMs;
