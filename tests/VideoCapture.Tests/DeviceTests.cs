@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Threading;
 using Obvoto.VideoCapture;
 using Xunit;
@@ -201,16 +200,12 @@ namespace VideoCapture.Tests
 			api.TimeshiftPlayer.OnSpeedChanged += speed => events.Add("timeshift speed " + speed);
 			api.FilePlayer.OnApi_PlayerGetPlaybackState += state => events.Add("file state");
 			api.TimeshiftPlayer.OnApi_PlayerGetPlaybackState += state => events.Add("timeshift state");
-			MethodInfo callback = typeof(VideoCaptureApiEx).GetMethod("VideoCaptureApiEx_Callback", BindingFlags.NonPublic | BindingFlags.Instance);
 			foreach (int playerId in new[] { 1, 0 })
 			{
 				VIDEO_CAPTURE_PLAYER_INT_RESPONSE reply = new VIDEO_CAPTURE_PLAYER_INT_RESPONSE();
 				reply.PlayerId = playerId;
 				reply.Value = 10 + playerId;
-				IntPtr data = Marshal.AllocHGlobal(Marshal.SizeOf(reply));
-				Marshal.StructureToPtr(reply, data, false);
-				callback.Invoke(api, new object[] { VideoCapture_Message.PlayerSpeedChanged, data, Marshal.SizeOf(reply), IntPtr.Zero });
-				Marshal.FreeHGlobal(data);
+				ProgramHarness.DeviceSends(api, VideoCapture_Message.PlayerSpeedChanged, reply);
 			}
 			api.Player_GetPlaybackState(1);
 			api.Player_GetPlaybackState(0);

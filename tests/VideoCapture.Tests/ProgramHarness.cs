@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Obvoto.BaseClasses.Localization;
+using Obvoto.VideoCapture;
 using VideoCapture.VideoCaptureUI;
 
 namespace VideoCapture.Tests
@@ -107,6 +109,19 @@ namespace VideoCapture.Tests
 					return found;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The device sends a reply with a structure to the wrapper, as the device layer does.
+		/// </summary>
+		public static void DeviceSends<T>(VideoCaptureApiEx api, VideoCapture_Message message, T reply) where T : struct
+		{
+			int size = Marshal.SizeOf(reply);
+			IntPtr data = Marshal.AllocHGlobal(size);
+			Marshal.StructureToPtr(reply, data, false);
+			typeof(VideoCaptureApiEx).GetMethod("VideoCaptureApiEx_Callback", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(
+				api, new object[] { message, data, size, IntPtr.Zero });
+			Marshal.FreeHGlobal(data);
 		}
 
 		/// <summary>

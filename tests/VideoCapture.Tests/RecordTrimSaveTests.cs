@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using Obvoto.BaseClasses;
@@ -130,12 +129,7 @@ namespace VideoCapture.Tests
 			VideoCapture_RecordingState state = new VideoCapture_RecordingState();
 			state.recordingDurationMs = durationMs;
 			state.freeDiskSpaceKB = freeDiskSpaceKB;
-			int size = Marshal.SizeOf(state);
-			IntPtr data = Marshal.AllocHGlobal(size);
-			Marshal.StructureToPtr(state, data, false);
-			typeof(VideoCaptureApiEx).GetMethod("VideoCaptureApiEx_Callback", Private).Invoke(
-				VideoCapture_Program.Device, new object[] { VideoCapture_Message.CaptureState, data, size, IntPtr.Zero });
-			Marshal.FreeHGlobal(data);
+			ProgramHarness.DeviceSends(VideoCapture_Program.Device, VideoCapture_Message.CaptureState, state);
 		}
 
 		[Fact]
