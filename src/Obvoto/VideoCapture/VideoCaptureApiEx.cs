@@ -26,7 +26,7 @@ namespace Obvoto.VideoCapture
     /// <summary>
     /// Callback registered with VideoCaptureApi.dll.  Kept alive while registered.
     /// </summary>
-    private VideoCaptureApiExNative.VideoCaptureApiEx_Callback callbackChild;
+    private VideoCaptureApiExNative.VideoCaptureApiEx_Callback nativeCallback;
 
     /// <summary>
     /// A preview snapshot has been requested.
@@ -714,12 +714,12 @@ namespace Obvoto.VideoCapture
     /// Gets which HW accelerated h.264 encoder is available for H.246 encode.
     /// </summary>
     /// <returns>Detected HW accelerated h.264 encoder type available.</returns>
-    public VideoCapture_VidEncHwAccelType GetAvailableVidÊncHwAccel()
+    public VideoCapture_VidEncHwAccelType GetAvailableVidEncHwAccel()
     {
       return VideoCaptureApiExNative.VideoCaptureApiEx_GetAvailableVidEncHwAccel();
     }
 
-    #endregion Static member functions
+    #endregion Static functions
 
     #region Setup
 
@@ -742,11 +742,11 @@ namespace Obvoto.VideoCapture
         return false;
 
       // Register callback function.
-      callbackChild = new VideoCaptureApiExNative.VideoCaptureApiEx_Callback(VideoCaptureApiEx_Callback);
-      // The delegate is stored in callbackChild before it is registered and stays referenced for
+      nativeCallback = new VideoCaptureApiExNative.VideoCaptureApiEx_Callback(VideoCaptureApiEx_Callback);
+      // The delegate is stored in nativeCallback before it is registered and stays referenced for
       // as long as the DLL may call it. A delegate held only by native code can be garbage
       // collected, and the next callback would then land on a freed thunk.
-      if (!VideoCaptureApiExNative.VideoCaptureApiEx_RegisterCallback(callbackChild, IntPtr.Zero))
+      if (!VideoCaptureApiExNative.VideoCaptureApiEx_RegisterCallback(nativeCallback, IntPtr.Zero))
         return false;
       instance = this;
 
@@ -775,7 +775,7 @@ namespace Obvoto.VideoCapture
       VideoCaptureApiExNative.VideoCaptureApiEx_Release();
       // Dropping the reference lets the delegate be collected. Initialize must be called again
       // before this instance can receive callbacks.
-      callbackChild = null;
+      nativeCallback = null;
     }
 
     #endregion Setup
@@ -1163,20 +1163,20 @@ namespace Obvoto.VideoCapture
     /// <summary>
     /// Start timeshift.  Result is returned in TimeshiftStart() callback.
     /// </summary>
-    /// <param name="pSettings">Timeshift settings.</param>
-    public void Timeshift_Start(ref VideoCapture_TimeshiftSettings pSettings)
+    /// <param name="settings">Timeshift settings.</param>
+    public void Timeshift_Start(ref VideoCapture_TimeshiftSettings settings)
     {
       // The settings are passed by reference, and the outcome arrives in TimeshiftStart.
-      VideoCaptureApiExNative.VideoCaptureApiEx_Timeshift_Start(ref pSettings);
+      VideoCaptureApiExNative.VideoCaptureApiEx_Timeshift_Start(ref settings);
     }
 
     /// <summary>
     /// Set timeshift delay.
     /// </summary>
-    /// <param name="OffsetMsec">Delay in milliseconds.</param>
-    public void Timeshift_SetDelayMsec(long OffsetMsec)
+    /// <param name="offsetMsec">Delay in milliseconds.</param>
+    public void Timeshift_SetDelayMsec(long offsetMsec)
     {
-      VideoCaptureApiExNative.VideoCaptureApiEx_Timeshift_SetDelayMsec(OffsetMsec);
+      VideoCaptureApiExNative.VideoCaptureApiEx_Timeshift_SetDelayMsec(offsetMsec);
     }
 
     /// <summary>
@@ -1538,17 +1538,16 @@ namespace Obvoto.VideoCapture
         return;
 
       // Each clip takes Marshal.SizeOf bytes in unmanaged memory, and the block is sized as count
-      // times that. For example, 3 clips of a 24-byte layout need 72 bytes.
-      int managedSize = Marshal.SizeOf(typeof(VideoCapture_Clip));
-      int unmanagedSize = managedSize;
+      // times that.
+      int clipSize = Marshal.SizeOf(typeof(VideoCapture_Clip));
       VideoCapture_ClipList inputList = new VideoCapture_ClipList();
       inputList.count = clips.Count;
       // The buffer is owned here. It is allocated before the call and freed right after it.
-      inputList.clipList = Marshal.AllocHGlobal(clips.Count * unmanagedSize);
+      inputList.clipList = Marshal.AllocHGlobal(clips.Count * clipSize);
 
       // list walks through the buffer, while inputList.clipList keeps the start address for the
       // native call and for FreeHGlobal.
-      IntPtr list = new IntPtr(inputList.clipList.ToInt64());
+      IntPtr list = inputList.clipList;
       foreach (VideoCapture_Clip clip in clips)
       {
         // false is passed because the freshly allocated memory holds no earlier structure whose
@@ -1556,7 +1555,7 @@ namespace Obvoto.VideoCapture
         Marshal.StructureToPtr(clip, list, false);
         // The write position advances by one structure size per clip, so clip i lands at offset i
         // times the size.
-        list = new IntPtr(list.ToInt64() + unmanagedSize);
+        list = new IntPtr(list.ToInt64() + clipSize);
       }
 
       // The native side receives the count and the start pointer in one structure, passed by
@@ -1825,13 +1824,13 @@ namespace Obvoto.VideoCapture
     /// <param name="data">Data.</param>
     /// <param name="size">Size.</param>
     /// <param name="d">Callback to invoke.</param>
-    /// <param name="tracingOuput">Trace the returned message.</param>
+    /// <param name="tracingOutput">Trace the returned message.</param>
     void VideoCaptureApiEx_BoolCallback(VideoCapture_Message e, IntPtr data, int size, BoolDelegate d,
-      bool tracingOuput)
+      bool tracingOutput)
     {
       // The trace happens before the size check, so a message with no payload is still logged when
       // tracing is requested.
-      if (tracingOuput)
+      if (tracingOutput)
         TraceLine(TraceLevel.Info, "Returned message: " + e);
 
       // A non-positive size means there is no result, so the event is not raised at all.
@@ -1866,10 +1865,7 @@ namespace Obvoto.VideoCapture
       // caller.
       try
       {
-        // The message is copied once and every case below switches on that copy.
-        VideoCapture_Message currentMessage = e;
-
-        switch (currentMessage)
+        switch (e)
         {
           #region Device removed|added callbacks
 
@@ -2386,8 +2382,7 @@ namespace Obvoto.VideoCapture
 
               if (allEndpointsInfo.pcItems != IntPtr.Zero)
               {
-                TraceLevel currentMessageLevel = TraceLevel.Info;
-                TraceLine(currentMessageLevel, "Returned message: " + e + " with " + allEndpointsInfo.NumItems + " item(s).");
+                TraceLine(TraceLevel.Info, "Returned message: " + e + " with " + allEndpointsInfo.NumItems + " item(s).");
 
                 int managedSize = Marshal.SizeOf(typeof(VIDEO_CAPTURE_AUDIO_ENDPOINT));
                 for (int i = 0; i < allEndpointsInfo.NumItems; ++i)
@@ -2439,7 +2434,7 @@ namespace Obvoto.VideoCapture
               {
                 // Positions are read as consecutive 64-bit values. Entry n is at byte offset n
                 // times 8. For example, the third position (n = 2) is read at offset 16.
-                for (long n = 0; n < (long)(ulong)response.numGopStartPositions; ++n)
+                for (long n = 0; n < response.numGopStartPositions; ++n)
                 {
                   ulong positionMs = (ulong)Marshal.ReadInt64(response.gopStartPositionsMs, (int)(n * 8 /*size of ulong*/));
                   responseManaged.gopStartPositionsMs.Add(positionMs);
@@ -2590,13 +2585,13 @@ namespace Obvoto.VideoCapture
             {
               // The exported item is wrapped as it arrives. shareItemList is not filled here, so
               // subscribers see it unset.
-              VideoCapture_PropertyItem response = (VideoCapture_PropertyItem)Marshal.PtrToStructure(data, typeof(VideoCapture_PropertyItem));
+              VideoCapture_PropertyItem propertyItem = (VideoCapture_PropertyItem)Marshal.PtrToStructure(data, typeof(VideoCapture_PropertyItem));
 
-              VideoCapture_PropertyItemManaged responseManaged = new VideoCapture_PropertyItemManaged();
-              responseManaged.propertyItem = response;
+              VideoCapture_PropertyItemManaged propertyItemManaged = new VideoCapture_PropertyItemManaged();
+              propertyItemManaged.propertyItem = propertyItem;
 
               if (PlayerClipExported != null)
-                PlayerClipExported(responseManaged);
+                PlayerClipExported(propertyItemManaged);
             }
             break;
 

@@ -1,20 +1,11 @@
 namespace Obvoto.VideoCapture {
-#pragma warning disable 108
     using System;
     using System.Runtime.InteropServices;
-
-    using System.Runtime.CompilerServices;
-
-
-
-    using Microsoft.Win32;
-
-#pragma warning disable
 
     /// <summary>
     /// The VideoCapture_PropertyItem struct used to represent a metadata field of a video
     /// </summary>
-    [StructLayout(LayoutKind.Sequential,CharSet=System.Runtime.InteropServices.CharSet.Unicode)]
+    [StructLayout(LayoutKind.Sequential,CharSet=CharSet.Unicode)]
     public struct VideoCapture_PropertyItem {
         
         /// <summary>
@@ -67,7 +58,7 @@ namespace Obvoto.VideoCapture {
         
         public int shareItemsCount;
         
-        public System.IntPtr shareItems;
+        public IntPtr shareItems;
         
         public long currentDurationMs;
         
