@@ -17,12 +17,12 @@ namespace VideoCapture.VideoCaptureUI
 		private const string DEFAULT_FONT_NAME = "Segoe UI";
 		/// <summary>
 		/// The step labels are designed at 13 pt. GoToPage fades the active step to
-		/// DEFAULT_FONT_SIZE_16 in bold and the previous one back to this size.
+		/// ACTIVE_FONT_SIZE in bold and the previous one back to this size.
 		/// </summary>
-		private const float DEFAULT_FONT_SIZE_14 = 13.0f;
-		private const float DEFAULT_FONT_SIZE_16 = 15.0f;
-		private const FontStyle DEFAULT_FONT_STYLE_0 = FontStyle.Regular;
-		private const FontStyle DEFAULT_FONT_STYLE_1 = FontStyle.Bold;
+		private const float DEFAULT_FONT_SIZE = 13.0f;
+		private const float ACTIVE_FONT_SIZE = 15.0f;
+		private const FontStyle DEFAULT_FONT_STYLE = FontStyle.Regular;
+		private const FontStyle ACTIVE_FONT_STYLE = FontStyle.Bold;
 
 		// VIDEO PANEL CONSTANTS
 		private const int VIDEO_PANEL_STANDARD_WIDTH = 480;
@@ -40,7 +40,7 @@ namespace VideoCapture.VideoCaptureUI
 		/// </summary>
 		private readonly VideoCaptureMessageNoDevice _formMessageNoDevice = new VideoCaptureMessageNoDevice();
 		private ContextMenuStrip _contextMenu;
-		private VideoCaptureFormMain.ListItemWizardPage[] _wizardNavigationPageList;
+		private ListItemWizardPage[] _wizardNavigationPageList;
 
 		private bool _isDeviceInitialized;
 		private bool _isPreviewRunning;
@@ -363,7 +363,7 @@ namespace VideoCapture.VideoCaptureUI
 			foreach(ListItemWizardPage item in _wizardNavigationPageList)
 			{
 				if( item.Header != null )
-					SetFontIfAvailable( item.Header, DEFAULT_FONT_NAME, DEFAULT_FONT_SIZE_14, DEFAULT_FONT_STYLE_0);
+					SetFontIfAvailable( item.Header, DEFAULT_FONT_NAME, DEFAULT_FONT_SIZE, DEFAULT_FONT_STYLE);
 				if( item.Page != null )
 					item.Page.Visible = false;
 				// Pages live inside the video container and start hidden; GoToPage shows one at a
@@ -395,13 +395,8 @@ namespace VideoCapture.VideoCaptureUI
 		{
 			ServiceContainer.ApiBroker.TraceIn(Name, "OnFormClosing");
 
-			bool check_recording = false;
-			
-			if(CurrentPageId == WizardPageId.Record)
-				check_recording = true;
-			
 			// Closing asks for confirmation only on the Record page.
-			if(check_recording)
+			if(CurrentPageId == WizardPageId.Record)
 			{
 				string txt = string.Format( Loc.GetString("VideoCaptureFormMain_CloseApplication_Message"), VideoCaptureGlobals.PRODUCT_NAME_LONG );
 				DialogResult result = AdvancedMessageBox.Show("", Loc.GetString("VideoCaptureFormMain_CloseApplication_Caption"), txt, Loc.GetString("VideoCaptureFormMain_ButtonNextMode1"), Loc.GetString("VideoCaptureFormMain_CloseApplication_ButtonNo"), MessageBoxIcon.Warning);
@@ -427,10 +422,9 @@ namespace VideoCapture.VideoCaptureUI
 				ServiceContainer.ApiBroker.TraceLine(TraceLevel.Info, "OnFormClosing, device released.");
 				// Wait a little bit to ensure OnDeviceReleased has been called.
 				
-				// Max 1 second:
 				for( int i = 0; i < 1000; i++ )
 				{
-					System.Threading.Thread.Sleep(1); // 1 msec per loop at most, 1000 msec at most.
+					System.Threading.Thread.Sleep(1);
 					if( _isDeviceInitialized == false ) 
 					{
 						ServiceContainer.ApiBroker.TraceLine(TraceLevel.Info, "OnFormClosing, device release took " + i + " msec");
@@ -784,7 +778,7 @@ namespace VideoCapture.VideoCaptureUI
 		}
 
 		///<summary>Event handler for clicking the support agreement button.</summary>
-		private void ButtonPopupClick(object sender, EventArgs e)
+		private void ButtonSupportAgreementClick(object sender, EventArgs e)
 		{
 		}
 
@@ -802,22 +796,22 @@ namespace VideoCapture.VideoCaptureUI
 		{
 			ServiceContainer.ApiBroker.TraceIn(Name, "ContextMenuItemInfoClickEventHandler");
 			
-			string attachment = Loc.GetString("VideoCaptureFormMain_ContextMenu_InfoFile");
-			string fileExtension = System.IO.Path.GetExtension(attachment);
-			string OpenWithArgs = "";
-			string OpenWithApp = Common.GetApplicationForExtension(fileExtension, ref OpenWithArgs);
-			string fileExtension2 = "";
-			if( OpenWithApp.Length > 0 )
+			string infoFile = Loc.GetString("VideoCaptureFormMain_ContextMenu_InfoFile");
+			string fileExtension = System.IO.Path.GetExtension(infoFile);
+			string appDescription = "";
+			string appPath = Common.GetApplicationForExtension(fileExtension, ref appDescription);
+			string appExtension = "";
+			if( appPath.Length > 0 )
 			{
-				fileExtension2 = System.IO.Path.GetExtension(OpenWithApp);
+				appExtension = System.IO.Path.GetExtension(appPath);
 			}
 
 			// If no .exe is associated with the file type, or there is no association at all,
 			// Windows versions before 8 offer the bug report website instead. Windows 8 and later
 			// always open the file directly.
-			if(( fileExtension2.ToLower() != ".exe" ) && !( SystemInfo.IsWindows8OrHigher() ) )
+			if(( appExtension.ToLower() != ".exe" ) && !( SystemInfo.IsWindows8OrHigher() ) )
 			{
-				string errmsg = string.Format("Application associated with file extension {0} might be web browser; thus not suitable to showing a file.", attachment );
+				string errmsg = string.Format("Application associated with file extension {0} might be web browser; thus not suitable to showing a file.", infoFile );
 				ServiceContainer.ApiBroker.TraceLine(TraceLevel.Warning, errmsg );
 				
 				string message = Loc.GetString("VideoCapture_Globals_BugReportAgreementMessage");
@@ -838,7 +832,7 @@ namespace VideoCapture.VideoCaptureUI
 			{
 				try
 				{
-					System.Diagnostics.Process.Start( attachment );
+					System.Diagnostics.Process.Start( infoFile );
 				} catch(Exception ex) {
 					ServiceContainer.ApiBroker.TraceLine(TraceLevel.Error, ex.Message);
 				}
@@ -909,9 +903,7 @@ namespace VideoCapture.VideoCaptureUI
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			// KeyPreview is on, so hotkeys reach the form before the focused child control.
-			Keys key = e.KeyData;
-			
-			if(key == VideoCaptureGlobals.HOTKEY_FULLSCREEN)
+			if(e.KeyData == VideoCaptureGlobals.HOTKEY_FULLSCREEN)
 			{
 				ListItemWizardPage li = GetWizardNavigationPageByPageId(_currentWizardPageId);
 				if( li != null )
@@ -1068,7 +1060,7 @@ namespace VideoCapture.VideoCaptureUI
 					VideoCapture_EncoderSettings info = new VideoCapture_EncoderSettings();
 					info.videoEncoderType = VideoCapture_VidEncType.H264;
 					info.audioEncoderType = VideoCapture_AudEncType.AAC;
-					info.videoEncoderProfile = (VideoCapture_VidEncProfile) ( ServiceContainer.CurrentSettingsContainer.Capture_HighResolution ? ( 4 ) : ( 1 ) );
+					info.videoEncoderProfile = ServiceContainer.CurrentSettingsContainer.Capture_HighResolution ? VideoCapture_VidEncProfile.MPEG4_Part10_ConstrainedBaseline : VideoCapture_VidEncProfile.MPEG4_Part2_SimpleProfile_Level_3;
 					info.aspectRatio = ServiceContainer.CurrentSettingsContainer.Video_AspectRatio;
 					info.preserveNativeFormat = ServiceContainer.CurrentSettingsContainer.Capture_HighResolution && ServiceContainer.CurrentSettingsContainer.Capture_PreserveSourceFormat;
 
@@ -1111,7 +1103,7 @@ namespace VideoCapture.VideoCaptureUI
 			if(next_page == _currentWizardPageId)
 				return true;
 			
-			if((int)next_page == -1)
+			if(next_page == WizardPageId.Invalid)
 				return false;
 			
 			// Valid ids are 0 to 5, one for each item created in OnCreateControl. GoToNextPage and
@@ -1126,10 +1118,10 @@ namespace VideoCapture.VideoCaptureUI
 			
 			#region Handle wizard progress labels of steps.
 			if( liPrevious != null )
-				liPrevious.Header.FadeFont( DEFAULT_FONT_SIZE_14, DEFAULT_FONT_STYLE_0 );
+				liPrevious.Header.FadeFont( DEFAULT_FONT_SIZE, DEFAULT_FONT_STYLE );
 
 			if( liCurrent != null )
-				liCurrent.Header.FadeFont( DEFAULT_FONT_SIZE_16, DEFAULT_FONT_STYLE_1 );
+				liCurrent.Header.FadeFont( ACTIVE_FONT_SIZE, ACTIVE_FONT_STYLE );
 			#endregion
 
 			#region If required, stop preview.
@@ -1235,23 +1227,23 @@ namespace VideoCapture.VideoCaptureUI
 		}
 
 		///<summary>Retrieves wizard step information for given wizard page.</summary>
-		private VideoCaptureFormMain.ListItemWizardPage GetWizardNavigationPageByPageId(WizardPageId reference)
+		private ListItemWizardPage GetWizardNavigationPageByPageId(WizardPageId pageId)
 		{
 			// Null until OnCreateControl builds the list; unknown ids also yield null.
 			if(_wizardNavigationPageList == null)
 				return null;
 			
-			VideoCaptureFormMain.ListItemWizardPage uno = null;
-			foreach(VideoCaptureFormMain.ListItemWizardPage li in _wizardNavigationPageList)
+			ListItemWizardPage result = null;
+			foreach(ListItemWizardPage li in _wizardNavigationPageList)
 			{
-				if(li.Page.PageId == reference)
+				if(li.Page.PageId == pageId)
 				{
-					uno = li;
+					result = li;
 					break;
 				}
 			}
 			
-			return uno;
+			return result;
 		}
 
 		///<summary>Moves to previous page, according to wizard properties.
@@ -1275,8 +1267,7 @@ namespace VideoCapture.VideoCaptureUI
 			{
 				if( li.Page != null)
 				{
-					bool can_do_previous = li.Page.CanDoPrevious();
-					if(false == can_do_previous)
+					if(false == li.Page.CanDoPrevious())
 					{
 						ServiceContainer.ApiBroker.TraceLine(TraceLevel.Info, "Page can't move to previous page");
 						ServiceContainer.ApiBroker.TraceOut(Name, "GoToPreviousPage");
@@ -1289,7 +1280,7 @@ namespace VideoCapture.VideoCaptureUI
 			// The enum is stepped as an integer; moving back from the first page gives -1 and
 			// stops here.
 			wizard_page_id--;
-			if((int)wizard_page_id <= -1)
+			if(wizard_page_id <= WizardPageId.Invalid)
 			{
 				ServiceContainer.ApiBroker.TraceOut(Name, "GoToPreviousPage");
 				return;
@@ -1322,8 +1313,7 @@ namespace VideoCapture.VideoCaptureUI
 			{
 				if(li.Page != null)
 				{
-					bool can_do_next = li.Page.CanDoNext();
-					if(false == can_do_next)
+					if(false == li.Page.CanDoNext())
 					{
 						ServiceContainer.ApiBroker.TraceLine(TraceLevel.Info, "Page can't move to next page");
 						ServiceContainer.ApiBroker.TraceOut(Name, "GoToNextPage");
@@ -1840,7 +1830,7 @@ namespace VideoCapture.VideoCaptureUI
 			this._buttonSupportAgreement.TabIndex = 15;
 			this._buttonSupportAgreement.Text = "VideoCaptureFormMain_ButtonSupportAgreement";
 			this._buttonSupportAgreement.UseVisualStyleBackColor = true;
-			this._buttonSupportAgreement.Click += new System.EventHandler(this.ButtonPopupClick);
+			this._buttonSupportAgreement.Click += new System.EventHandler(this.ButtonSupportAgreementClick);
 			// 
 			// _videoPanel
 			// 
