@@ -96,7 +96,7 @@ namespace VideoCapture.Tests
 			{
 				using (ProgramHarness.OnDialog<VideoCaptureFormSettings>(d => true, dialog =>
 				{
-					texts = new[] { Find<TabControl>(dialog, "tabControl").TabPages[2].Text, Find<Label>(dialog, "labelAudioGain").Text, Find<Label>(dialog, "labelAudioGainPanelMultiplierValue").Text };
+					texts = new[] { Find<TabControl>(dialog, "tabControl").TabPages[2].Text, Find<Label>(dialog, "labelAudioGain").Text, Find<Label>(dialog, "labelAudioGainValue").Text };
 					Find<TrackBar>(dialog, "trackBarImageBrightness").Value = -100;
 					Find<TrackBar>(dialog, "trackBarAudioGain").Value = -12;
 					Find<Button>(dialog, "buttonCancel").PerformClick();
@@ -129,7 +129,7 @@ namespace VideoCapture.Tests
 				// The box sits on the Advanced tab, which only Ctrl shows; without the tab it is loaded and saved all the same.
 				using (ProgramHarness.OnDialog<VideoCaptureFormSettings>(d => true, dialog =>
 				{
-					Field<CheckBox>(dialog, "checkBoxACPTPass").Checked = true;
+					Field<CheckBox>(dialog, "checkBoxForceYUY2").Checked = true;
 					Find<Button>(dialog, "buttonOK").PerformClick();
 				}))
 					form.ShowSettings();

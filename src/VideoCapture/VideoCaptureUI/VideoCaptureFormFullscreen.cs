@@ -116,7 +116,7 @@ namespace VideoCapture.VideoCaptureUI {
     }
 
     // Switch back
-    private void videoPanel2_MouseDoubleClick(object sender, MouseEventArgs e) {
+    private void videoPanel_MouseDoubleClick(object sender, MouseEventArgs e) {
       // Yield video back to parent
       if ((parentForm != null) && (parentForm.VideoPanel != null))
         VideoCapture_Program.Device.Preview_SetVideoWindow(parentForm.VideoPanel.Handle);
@@ -130,52 +130,50 @@ namespace VideoCapture.VideoCaptureUI {
       // This is an event delegate that is called from a separate thread,
       // so we must invoke on the UI thread.
       BeginInvoke(new MethodInvoker(() => {
-                                      // The callback runs on a capture thread, so the panel switch
-                                      // is posted to the UI thread.
                                       panelVideo_VideoSignalState_Changed(e == VideoCapture_VideoSignalState.Valid);
                                     }));
     }
 
     /// <summary>
     /// This letterboxes the video into the form at the parent's aspect ratio. With 1920x1080 at
-    /// 4:3, y = 1920*3/4 = 1440, which is more than 1080, so x = 1080*4/3 = 1440, y = 1080, and
-    /// xPos = (1920-1440)/2 = 240.
+    /// 4:3, videoHeight = 1920*3/4 = 1440, which is more than 1080, so videoWidth = 1080*4/3 = 1440,
+    /// videoHeight = 1080, and xPos = (1920-1440)/2 = 240.
     /// </summary>
     private void VideoPanelAdjustSize() {
       if (parentForm != null) {
-        Double width  = 0;
-        Double height = 0;
+        Double aspectWidth  = 0;
+        Double aspectHeight = 0;
 
         if (parentForm.VideoPanelAspectRatio == VideoCapture_AspectRatio.Format_4_3) {
-          width  = 4.0;
-          height = 3.0;
+          aspectWidth  = 4.0;
+          aspectHeight = 3.0;
         } else if (parentForm.VideoPanelAspectRatio == VideoCapture_AspectRatio.Format_16_9) {
-          width  = 16.0;
-          height = 9.0;
+          aspectWidth  = 16.0;
+          aspectHeight = 9.0;
         }
 
         // An aspect ratio other than 4:3 or 16:9 leaves both panels at their current bounds.
-        if ((width > 0) && (height > 0)) {
-          Int32 x = Width;
-          Int32 y = (Int32)((Width * height) / width);
+        if ((aspectWidth > 0) && (aspectHeight > 0)) {
+          Int32 videoWidth = Width;
+          Int32 videoHeight = (Int32)((Width * aspectHeight) / aspectWidth);
 
-          if (y > Height) {
-            x = (Int32)((Height * width) / height);
-            y = Height;
+          if (videoHeight > Height) {
+            videoWidth = (Int32)((Height * aspectWidth) / aspectHeight);
+            videoHeight = Height;
           }
 
           Int32 xPos = 0;
           Int32 yPos = 0;
 
-          if (x != Width)
-            xPos = (Width - x) / 2;
-          if (y != Height)
-            yPos = (Height - y) / 2;
+          if (videoWidth != Width)
+            xPos = (Width - videoWidth) / 2;
+          if (videoHeight != Height)
+            yPos = (Height - videoHeight) / 2;
 
-          videoPanel1.Bounds = new System.Drawing.Rectangle(xPos, yPos, x, y);
+          videoPanel1.Bounds = new System.Drawing.Rectangle(xPos, yPos, videoWidth, videoHeight);
           // Both panels share the same bounds, so the no-signal panel covers exactly the video
           // area.
-          videoPanel2.Bounds = new System.Drawing.Rectangle(xPos, yPos, x, y);
+          videoPanel2.Bounds = new System.Drawing.Rectangle(xPos, yPos, videoWidth, videoHeight);
         }
       }
     }
@@ -229,7 +227,7 @@ namespace VideoCapture.VideoCaptureUI {
       this.videoPanel1.TabIndex     = 0;
       this.videoPanel1.VideoPresent = false;
       this.videoPanel1.OnUpdateVideoWindow  += new IntPtrDelegate(this.videoPanel_VideoPanelUpdate);
-      this.videoPanel1.MouseDoubleClick     += new MouseEventHandler(this.videoPanel2_MouseDoubleClick);
+      this.videoPanel1.MouseDoubleClick     += new MouseEventHandler(this.videoPanel_MouseDoubleClick);
       this.videoPanel1.OnRedrawVideoWindow  += new MethodInvoker(this.videoPanel_VideoPanelPaint);
       this.videoPanel1.OnDisplayModeChanged += new MethodInvoker(this.videoPanel_DisplayModeChanged);
       //
@@ -246,7 +244,7 @@ namespace VideoCapture.VideoCaptureUI {
       this.videoPanel2.VideoPresent          = false;
       this.videoPanel2.Visible               = false;
       this.videoPanel2.OnUpdateVideoWindow  += new IntPtrDelegate(this.videoPanel_VideoPanelUpdate);
-      this.videoPanel2.MouseDoubleClick     += new MouseEventHandler(this.videoPanel2_MouseDoubleClick);
+      this.videoPanel2.MouseDoubleClick     += new MouseEventHandler(this.videoPanel_MouseDoubleClick);
       this.videoPanel2.OnRedrawVideoWindow  += new MethodInvoker(this.videoPanel_VideoPanelPaint);
       this.videoPanel2.OnDisplayModeChanged += new MethodInvoker(this.videoPanel_DisplayModeChanged);
       //

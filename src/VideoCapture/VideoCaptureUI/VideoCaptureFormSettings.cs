@@ -27,7 +27,7 @@ namespace VideoCapture.VideoCaptureUI
         private const UInt32 FILE_ATTRIBUTE_NORMAL = 0x80;
         private const UInt32 SHGFI_DISPLAYNAME = 0x200;
 
-        private bool Initialized;
+        private bool loading;
         private ToolTip toolTips;
 
         private System.ComponentModel.IContainer components = null;
@@ -56,7 +56,7 @@ namespace VideoCapture.VideoCaptureUI
         private System.Windows.Forms.Label ImageBrightness;
         private Obvoto.BaseClasses.UI.AdvancedTrackBar trackBarAudioGain;
         private System.Windows.Forms.Label labelAudioGain;
-        private System.Windows.Forms.Label labelAudioGainPanelMultiplierValue;
+        private System.Windows.Forms.Label labelAudioGainValue;
         private System.Windows.Forms.Label labelSaveCapture;
         private Obvoto.BaseClasses.UI.AdvancedComboBox comboBoxSave;
         private Obvoto.BaseClasses.UI.PathBreadCrumbControl advancedPathControlSaveCapture;
@@ -64,7 +64,7 @@ namespace VideoCapture.VideoCaptureUI
         private System.Windows.Forms.CheckBox cbSaveCaptureHighRes;
         private System.Windows.Forms.TabPage tabPageAdvanced;
         private Obvoto.BaseClasses.UI.AdvancedTableLayoutPanel tableLayoutPanelAdvanced;
-        private System.Windows.Forms.CheckBox checkBoxACPTPass;
+        private System.Windows.Forms.CheckBox checkBoxForceYUY2;
         private System.Windows.Forms.CheckBox checkBoxMaximumCaptureQuality;
 
         public VideoCaptureFormSettings(bool showAdvancedSettings)
@@ -119,10 +119,10 @@ namespace VideoCapture.VideoCaptureUI
                 this.checkBoxMaximumCaptureQuality,
                 String.Format(Obvoto.BaseClasses.Localization.Loc.GetString("VideoCaptureSettingsDialog_TooltipVideoCodecFilter"), VideoCaptureGlobals.PRODUCT_NAME_LONG));
 
-            // While Initialized is true, the change handlers skip device calls and most skip
+            // While loading is true, the change handlers skip device calls and most skip
             // OnChangedCapture. Loading the controls below therefore fills them without pushing
             // values to the device and without opening the folder picker from the combo box.
-            this.Initialized = true;
+            this.loading = true;
 
             this.OnLoadGeneralSettings();
             this.OnUpdateVideo_UI();
@@ -131,7 +131,7 @@ namespace VideoCapture.VideoCaptureUI
 
             // From here on every control change is treated as a user edit and previewed on the
             // device.
-            this.Initialized = false;
+            this.loading = false;
 
             // Runs once after loading, so OK starts disabled unless a control already differs from
             // the stored settings.
@@ -195,7 +195,7 @@ namespace VideoCapture.VideoCaptureUI
             // when no list entry matches.
             this.comboBoxSave.Items.Add(new Obvoto.BaseClasses.UI.AdvancedComboBoxItem(Obvoto.BaseClasses.Localization.Loc.GetString("Otherss"), null, null));
 
-            // This selection happens while Initialized is true, so OnLocationSelect returns early
+            // This selection happens while loading is true, so OnLocationSelect returns early
             // instead of opening a picker.
             this.SelectDirectory(VideoCapture_Program.Settings.Capture_Directory);
 
@@ -239,7 +239,7 @@ namespace VideoCapture.VideoCaptureUI
 
         private void OnLocationSelect(object sender, EventArgs e)
         {
-            if (this.Initialized == true) return;
+            if (this.loading == true) return;
 
             if (this.comboBoxSave.SelectedItem == null)
             {
@@ -310,14 +310,14 @@ namespace VideoCapture.VideoCaptureUI
 
         private void cbSaveCaptureHighRes_CheckedChanged(object sender, EventArgs e)
         {
-            if (this.Initialized == true) return;
+            if (this.loading == true) return;
 
-            Boolean oldValue1 = this.checkBoxMaximumCaptureQuality.Enabled;
-            Boolean oldValue2 = this.cbSaveCaptureHighRes.Checked;
+            Boolean qualityBoxEnabled = this.checkBoxMaximumCaptureQuality.Enabled;
+            Boolean highResChecked = this.cbSaveCaptureHighRes.Checked;
 
             // Acts only when the enabled state of the dependent box actually has to change.
             // Re-enabling restores the stored preference, not the last on-screen state.
-            if (oldValue1 != oldValue2)
+            if (qualityBoxEnabled != highResChecked)
             {
                 this.checkBoxMaximumCaptureQuality.Enabled = this.cbSaveCaptureHighRes.Checked;
 
@@ -336,14 +336,14 @@ namespace VideoCapture.VideoCaptureUI
 
         private void CommonCheckedChanged(object sender, EventArgs e)
         {
-            if (this.Initialized == true) return;
+            if (this.loading == true) return;
 
             this.OnChangedCapture();
         }
 
         private void checkBoxCheckforUpdatesonstart_CheckedChanged(object sender, EventArgs e)
         {
-            if (this.Initialized == true) return;
+            if (this.loading == true) return;
 
             this.OnChangedCapture();
         }
@@ -394,7 +394,7 @@ namespace VideoCapture.VideoCaptureUI
             {
                 needsUpdate = true;
             }
-            else if (VideoCapture_Program.Settings.Preview_ForceYUY2 != this.checkBoxACPTPass.Checked)
+            else if (VideoCapture_Program.Settings.Preview_ForceYUY2 != this.checkBoxForceYUY2.Checked)
             {
                 needsUpdate = true;
             }
@@ -409,9 +409,7 @@ namespace VideoCapture.VideoCaptureUI
         /// </summary>
         private Boolean AddDirectory(String path)
         {
-            Boolean returnValue = Directory.Exists(path);
-
-            if (returnValue == false)
+            if (Directory.Exists(path) == false)
             {
                 return (false);
             }
@@ -420,7 +418,7 @@ namespace VideoCapture.VideoCaptureUI
 
             // SHGFI_DISPLAYNAME asks the shell only for the display name, which is written into
             // info.szDisplayName.
-            IntPtr hSuccess = Win32.SHGetFileInfo(path, FILE_ATTRIBUTE_NORMAL, ref info, (uint)Marshal.SizeOf(typeof(Win32.SHFILEINFO)), SHGFI_DISPLAYNAME);
+            Win32.SHGetFileInfo(path, FILE_ATTRIBUTE_NORMAL, ref info, (uint)Marshal.SizeOf(typeof(Win32.SHFILEINFO)), SHGFI_DISPLAYNAME);
 
             String displayName = info.szDisplayName;
 
@@ -477,9 +475,9 @@ namespace VideoCapture.VideoCaptureUI
         {
             if (slider == null) return (0);
 
-            const double sliderRange = 10000.0;
+            const double valueRange = 10000.0;
             double controlRange = slider.Maximum - slider.Minimum;
-            Double sliderPosition = (value * controlRange) / sliderRange;
+            Double sliderPosition = (value * controlRange) / valueRange;
             return ((int)Math.Round(slider.Minimum + sliderPosition));
         }
 
@@ -531,10 +529,10 @@ namespace VideoCapture.VideoCaptureUI
 
         private void BrightnessSliderValueChanged(object sender, EventArgs e)
         {
-            // The value label is updated before the Initialized check, so it also shows the loaded
+            // The value label is updated before the loading check, so it also shows the loaded
             // value while the dialog is being filled.
             this.ImageBrightness.Text = this.trackBarImageBrightness.Value.ToString();
-            if (Initialized == false)
+            if (loading == false)
             {
                 VideoCapture_Program.Device.Video_SetBrightness(this.SliderValueToValue(this.trackBarImageBrightness));
             }
@@ -544,7 +542,7 @@ namespace VideoCapture.VideoCaptureUI
         private void ContrastSliderValueChanged(object sender, EventArgs e)
         {
             this.ImageContrast.Text = this.trackBarImageContrast.Value.ToString();
-            if (this.Initialized == false)
+            if (this.loading == false)
             {
                 VideoCapture_Program.Device.Video_SetContrast(this.SliderValueToValue(this.trackBarImageContrast));
             }
@@ -554,7 +552,7 @@ namespace VideoCapture.VideoCaptureUI
         private void SaturationSliderValueChanged(object sender, EventArgs e)
         {
             this.ImageSaturation.Text = this.trackBarImageSaturation.Value.ToString();
-            if (Initialized == false)
+            if (loading == false)
             {
                 VideoCapture_Program.Device.Video_SetSaturation(this.SliderValueToValue(this.trackBarImageSaturation));
             }
@@ -564,7 +562,7 @@ namespace VideoCapture.VideoCaptureUI
         private void HueSliderValueChanged(object sender, EventArgs e)
         {
             this.ImageHue.Text = this.trackBarImageHue.Value.ToString();
-            if (Initialized == false)
+            if (loading == false)
             {
                 VideoCapture_Program.Device.Video_SetHue(this.SliderValueToValue(this.trackBarImageHue));
             }
@@ -613,9 +611,9 @@ namespace VideoCapture.VideoCaptureUI
         private void trackBarAudioGain_BasicValueChanged(object sender, EventArgs e)
         {
             // The label shows the raw slider value as dB, for example -6 becomes "-6dB".
-            this.labelAudioGainPanelMultiplierValue.Text = this.trackBarAudioGain.Value.ToString() + "dB";
+            this.labelAudioGainValue.Text = this.trackBarAudioGain.Value.ToString() + "dB";
 
-            if (Initialized == false)
+            if (loading == false)
             {
                 VideoCapture_Program.Device.Audio_SetAnalogGain(this.trackBarAudioGain.Value);
             }
@@ -631,14 +629,14 @@ namespace VideoCapture.VideoCaptureUI
         {
             if (VideoCapture_Program.Settings == null) return;
 
-            this.checkBoxACPTPass.Checked = VideoCapture_Program.Settings.Preview_ForceYUY2;
+            this.checkBoxForceYUY2.Checked = VideoCapture_Program.Settings.Preview_ForceYUY2;
         }
 
         private void OnESCSaveAdvancedSettings()
         {
             if (VideoCapture_Program.Settings == null) return;
 
-            VideoCapture_Program.Settings.Preview_ForceYUY2 = this.checkBoxACPTPass.Checked;
+            VideoCapture_Program.Settings.Preview_ForceYUY2 = this.checkBoxForceYUY2.Checked;
         }
 
         /// <summary>
@@ -651,11 +649,11 @@ namespace VideoCapture.VideoCaptureUI
 
         private void OnChangedForceYUY2(object sender, EventArgs e)
         {
-            if (this.Initialized == true) return;
+            if (this.loading == true) return;
 
             // The colour-format choice is previewed on the device immediately. It is only written
             // to the settings on OK.
-            VideoCapture_Program.Device.SetForceYUY2(this.checkBoxACPTPass.Checked);
+            VideoCapture_Program.Device.SetForceYUY2(this.checkBoxForceYUY2.Checked);
 
             this.OnChangedCapture();
         }
@@ -705,10 +703,10 @@ namespace VideoCapture.VideoCaptureUI
             this.tableLayoutPanelAudio = new Obvoto.BaseClasses.UI.AdvancedTableLayoutPanel();
             this.trackBarAudioGain = new Obvoto.BaseClasses.UI.AdvancedTrackBar();
             this.labelAudioGain = new System.Windows.Forms.Label();
-            this.labelAudioGainPanelMultiplierValue = new System.Windows.Forms.Label();
+            this.labelAudioGainValue = new System.Windows.Forms.Label();
             this.tabPageAdvanced = new System.Windows.Forms.TabPage();
             this.tableLayoutPanelAdvanced = new Obvoto.BaseClasses.UI.AdvancedTableLayoutPanel();
-            this.checkBoxACPTPass = new System.Windows.Forms.CheckBox();
+            this.checkBoxForceYUY2 = new System.Windows.Forms.CheckBox();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.buttonOK = new System.Windows.Forms.Button();
             this.tableLayoutPanelMain.SuspendLayout();
@@ -1156,7 +1154,7 @@ namespace VideoCapture.VideoCaptureUI
             this.tableLayoutPanelAudio.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 155F));
             this.tableLayoutPanelAudio.Controls.Add(this.trackBarAudioGain, 2, 1);
             this.tableLayoutPanelAudio.Controls.Add(this.labelAudioGain, 0, 1);
-            this.tableLayoutPanelAudio.Controls.Add(this.labelAudioGainPanelMultiplierValue, 4, 1);
+            this.tableLayoutPanelAudio.Controls.Add(this.labelAudioGainValue, 4, 1);
             this.tableLayoutPanelAudio.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanelAudio.ImageLeftOrTop = null;
             this.tableLayoutPanelAudio.ImageMiddle = null;
@@ -1200,17 +1198,17 @@ namespace VideoCapture.VideoCaptureUI
             this.labelAudioGain.Text = "";
             this.labelAudioGain.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // labelAudioGainPanelMultiplierValue
+            // labelAudioGainValue
             // 
-            this.labelAudioGainPanelMultiplierValue.AutoSize = true;
-            this.labelAudioGainPanelMultiplierValue.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.labelAudioGainPanelMultiplierValue.Location = new System.Drawing.Point(406, 22);
-            this.labelAudioGainPanelMultiplierValue.Margin = new System.Windows.Forms.Padding(0);
-            this.labelAudioGainPanelMultiplierValue.Name = "labelAudioGainPanelMultiplierValue";
-            this.labelAudioGainPanelMultiplierValue.Size = new System.Drawing.Size(155, 23);
-            this.labelAudioGainPanelMultiplierValue.TabIndex = 2;
-            this.labelAudioGainPanelMultiplierValue.Text = "0dB";
-            this.labelAudioGainPanelMultiplierValue.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.labelAudioGainValue.AutoSize = true;
+            this.labelAudioGainValue.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.labelAudioGainValue.Location = new System.Drawing.Point(406, 22);
+            this.labelAudioGainValue.Margin = new System.Windows.Forms.Padding(0);
+            this.labelAudioGainValue.Name = "labelAudioGainValue";
+            this.labelAudioGainValue.Size = new System.Drawing.Size(155, 23);
+            this.labelAudioGainValue.TabIndex = 2;
+            this.labelAudioGainValue.Text = "0dB";
+            this.labelAudioGainValue.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // tabPageAdvanced
             // 
@@ -1232,7 +1230,7 @@ namespace VideoCapture.VideoCaptureUI
             this.tableLayoutPanelAdvanced.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 251F));
             this.tableLayoutPanelAdvanced.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 140F));
             this.tableLayoutPanelAdvanced.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
-            this.tableLayoutPanelAdvanced.Controls.Add(this.checkBoxACPTPass, 2, 1);
+            this.tableLayoutPanelAdvanced.Controls.Add(this.checkBoxForceYUY2, 2, 1);
             this.tableLayoutPanelAdvanced.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanelAdvanced.ImageLeftOrTop = null;
             this.tableLayoutPanelAdvanced.ImageMiddle = null;
@@ -1248,19 +1246,19 @@ namespace VideoCapture.VideoCaptureUI
             this.tableLayoutPanelAdvanced.Size = new System.Drawing.Size(561, 200);
             this.tableLayoutPanelAdvanced.TabIndex = 1;
             // 
-            // checkBoxACPTPass
+            // checkBoxForceYUY2
             // 
-            this.checkBoxACPTPass.AutoSize = true;
-            this.tableLayoutPanelAdvanced.SetColumnSpan(this.checkBoxACPTPass, 2);
-            this.checkBoxACPTPass.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.checkBoxACPTPass.Location = new System.Drawing.Point(160, 22);
-            this.checkBoxACPTPass.Margin = new System.Windows.Forms.Padding(0);
-            this.checkBoxACPTPass.Name = "checkBoxACPTPass";
-            this.checkBoxACPTPass.Size = new System.Drawing.Size(391, 19);
-            this.checkBoxACPTPass.TabIndex = 6;
-            this.checkBoxACPTPass.Text = "VideoCaptureSettingsDialog_ForceYUY2";
-            this.checkBoxACPTPass.UseVisualStyleBackColor = true;
-            this.checkBoxACPTPass.CheckedChanged += new System.EventHandler(this.OnChangedForceYUY2);
+            this.checkBoxForceYUY2.AutoSize = true;
+            this.tableLayoutPanelAdvanced.SetColumnSpan(this.checkBoxForceYUY2, 2);
+            this.checkBoxForceYUY2.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.checkBoxForceYUY2.Location = new System.Drawing.Point(160, 22);
+            this.checkBoxForceYUY2.Margin = new System.Windows.Forms.Padding(0);
+            this.checkBoxForceYUY2.Name = "checkBoxForceYUY2";
+            this.checkBoxForceYUY2.Size = new System.Drawing.Size(391, 19);
+            this.checkBoxForceYUY2.TabIndex = 6;
+            this.checkBoxForceYUY2.Text = "VideoCaptureSettingsDialog_ForceYUY2";
+            this.checkBoxForceYUY2.UseVisualStyleBackColor = true;
+            this.checkBoxForceYUY2.CheckedChanged += new System.EventHandler(this.OnChangedForceYUY2);
             // 
             // buttonCancel
             // 
