@@ -34,7 +34,6 @@ namespace VideoCapture.VideoCaptureUI
         public VideoCaptureFormRemultiplex()
         {
            InitializeComponent();
-           return;
            
         }
 
@@ -80,12 +79,11 @@ namespace VideoCapture.VideoCaptureUI
                 VideoCapture_RemultiplexerConfig config = new VideoCapture_RemultiplexerConfig();
                 config.format = VideoCapture_ContainerFormat.MP4;
                 config.transcodingProfile = VideoCapture_VidTransProfile.TranscoderProfile_None;
-                config.videoBitrateFactor = VideoCaptureForm.defaultSettings.Device_VideoBitrateFactor;
-                config.transcodingProfile = VideoCapture_VidTransProfile.TranscoderProfile_None;
+                config.videoBitrateFactor = settings.Device_VideoBitrateFactor;
                 config.inputFilename = m_inputFilename;
-                config.title = VideoCaptureForm.defaultSettings.MovieName;
+                config.title = settings.MovieName;
                 config.description = "";
-                config.coverFile = VideoCaptureForm.defaultSettings.CoverFilename;
+                config.coverFile = settings.CoverFilename;
                 config.outputFilename = m_outputFilename;
                 // An existing output file is replaced.
                 config.overwrite = true;
@@ -185,51 +183,35 @@ namespace VideoCapture.VideoCaptureUI
 
         private void Mux_ProgressUpdate(Obvoto.VideoCapture.VideoCapture_MuxProgressResponse muxProgress)
         {
-            MethodInvoker del = null;
-
             // Only messages for this dialog's job are handled; other jobs share the same API
             // events.
             if (muxProgress.handle == m_handle)
             {
-                if (del == null)
-                    del = delegate { OnProgress(muxProgress.progress); };
-                BeginInvoke(del); // Updating UI from background - asynchronous
+                BeginInvoke((MethodInvoker)delegate { OnProgress(muxProgress.progress); }); // Updating UI from background - asynchronous
             }
         }
 
         private void Mux_Success(IntPtr handle)
         {
-            MethodInvoker del = null;
-
             if (handle == m_handle)
             {
-                if (del == null)
-                    del = delegate { ClosePostMuxSuccess(); };
-                BeginInvoke(del); // Updating UI from background - asynchronous
+                BeginInvoke((MethodInvoker)delegate { ClosePostMuxSuccess(); }); // Updating UI from background - asynchronous
             }
         }
 
         private void Mux_Abort(IntPtr handle)
         {
-            MethodInvoker del = null;
-
             if (handle == m_handle)
             {
-                if (del == null)
-                    del = delegate { ClosePostMuxAbort(); };
-                BeginInvoke(del); // Updating UI from background - asynchronous
+                BeginInvoke((MethodInvoker)delegate { ClosePostMuxAbort(); }); // Updating UI from background - asynchronous
             }
         }
 
         private void Mux_Error(IntPtr handle)
         {
-            MethodInvoker del = null;
-
             if (handle == m_handle)
             {
-                if (del == null)
-                    del = delegate { ClosePostMuxError(); };
-                BeginInvoke(del); // Updating UI from background - asynchronous
+                BeginInvoke((MethodInvoker)delegate { ClosePostMuxError(); }); // Updating UI from background - asynchronous
             }
         }
 
@@ -302,19 +284,16 @@ namespace VideoCapture.VideoCaptureUI
             // current message has been handled. Success gives OK, abort gives Abort, and both
             // error events give Cancel.
             BeginInvoke(new DialogResultDelegate(ClosePostMuxState), new object[] { System.Windows.Forms.DialogResult.OK });
-            return;
         }
 
         void ClosePostMuxAbort()
         {
             BeginInvoke(new DialogResultDelegate(ClosePostMuxState), new object[] { System.Windows.Forms.DialogResult.Abort });
-            return;
         }
 
         void ClosePostMuxError()
         {
             BeginInvoke(new DialogResultDelegate(ClosePostMuxState), new object[] { System.Windows.Forms.DialogResult.Cancel });
-            return;
         }
 
         protected override void Dispose(bool disposing)

@@ -22,22 +22,22 @@ namespace VideoCapture.VideoCaptureUI
 	#region VideoCapturePageTrim
 	/// <summary>
 	/// Trim page of the wizard: plays the capture file, keeps start and end marks on a timeline in
-	/// steps of wp milliseconds, and on leaving saves the kept range as a single clip and writes a
+	/// steps of TIMELINE_STEP_MS milliseconds, and on leaving saves the kept range as a single clip and writes a
 	/// cover image.
 	/// </summary>
 	public class VideoCapturePageTrim : VideoCapturePageBase
 	{
 		#region const
 		/// <summary>
-		/// One timeline step is 250 ms, so position * wp gives milliseconds and ms / wp gives the
+		/// One timeline step is 250 ms, so position * TIMELINE_STEP_MS gives milliseconds and ms / TIMELINE_STEP_MS gives the
 		/// position. For example, a 60000 ms recording gives MaxPosition 240.
 		/// </summary>
-		private const int				wp				= 250;	// milliseconds per timeline step
+		private const int				TIMELINE_STEP_MS	= 250;
 		/// <summary>
 		/// Iteration limit for the close wait in OnHide. At 5 ms per iteration this is about 2.5 s
 		/// at most.
 		/// </summary>
-		private const int				wq				= 500;
+		private const int				CLOSE_WAIT_ITERATIONS	= 500;
 
 		private const int				WM_KEYDOWN		= 0x0100;
 		#endregion
@@ -162,10 +162,7 @@ namespace VideoCapture.VideoCaptureUI
 				UpdateVideoWindows();
 			}
 
-			var filePath = Wrapper.VideoCaptureAppState.CaptureFilename;
-			{
-				Wrapper.VideoCaptureApi.Player_OpenFile( filePath, videoPanel.Handle, 0.0, 0.0 );
-			}
+			Wrapper.VideoCaptureApi.Player_OpenFile( Wrapper.VideoCaptureAppState.CaptureFilename, videoPanel.Handle, 0.0, 0.0 );
 		}
 		/// <summary>
 		/// Called when playback reaches the end of the file. While playing, this pauses. The player
@@ -200,8 +197,8 @@ namespace VideoCapture.VideoCaptureUI
 
 					// The marks are converted from steps to ms and snapped onto GOP starts before
 					// saving. Only this one clip is saved.
-					clip.startTimeMs			= GetAdjustedMs( (UInt64)timelineControl.TrimBeforeEndPosition * wp );
-					clip.stopTimeMs				= GetAdjustedMs( (UInt64)timelineControl.TrimAfterBeginPosition * wp );
+					clip.startTimeMs			= GetAdjustedMs( timelineControl.TrimBeforeEndPosition * TIMELINE_STEP_MS );
+					clip.stopTimeMs				= GetAdjustedMs( timelineControl.TrimAfterBeginPosition * TIMELINE_STEP_MS );
 
 					{
 						clipList.Add( clip );
@@ -214,11 +211,11 @@ namespace VideoCapture.VideoCaptureUI
 			{
 				Wrapper.VideoCaptureApi.Player_CloseFile();
 
-				// Blocks the UI thread for at most wq * 5 ms while the player reports it has
+				// Blocks the UI thread for at most CLOSE_WAIT_ITERATIONS * 5 ms while the player reports it has
 				// closed. The event handlers are removed only after this, so the close callback
 				// can still arrive.
 				int iWait	= 0;
-				while ( iWait < wq )
+				while ( iWait < CLOSE_WAIT_ITERATIONS )
 				{
 					System.Threading.Thread.Sleep( 5 );
 					if ( true == playerClosed )
@@ -268,7 +265,7 @@ namespace VideoCapture.VideoCaptureUI
 						UpdateTimelineState( (UInt64)response.PosMsec );
 					}
 					
-					// LOOP
+					// Pause at the end
 					if ( response.PosMsec >= response.SizeMsec - 1 )
 					{
 						if ( false != isPlaying )
@@ -368,7 +365,7 @@ namespace VideoCapture.VideoCaptureUI
 		}
 		#endregion
 		#region events (local)
-		private void trimButton_Click(object sender, EventArgs e)
+		private void loopButton_Click(object sender, EventArgs e)
 		{
 			timelineControl.TrimBeforeSelected	= timelineControl.TrimAfterSelected	= false;
 			SetPlayback( true );
@@ -382,9 +379,9 @@ namespace VideoCapture.VideoCaptureUI
 			
 			// Space toggles playback through the main form's KeyPress, so it works wherever focus
 			// is on the form.
-			if ( char.ConvertFromUtf32( (int)Keys.Space ) == e.KeyChar.ToString() )
+			if ( ' ' == e.KeyChar )
 			{
-				trimButton_Click( this, new EventArgs() );
+				loopButton_Click( this, new EventArgs() );
 			}
 		}
 		#endregion
@@ -463,7 +460,7 @@ namespace VideoCapture.VideoCaptureUI
 		}
 		#endregion
 		#region TimelineControl
-		private void timelineControl_OnCurrentPositionChanged(ulong timeMs)
+		private void timelineControl_OnCurrentPositionChanged(ulong position)
 		{
 			if ( null == timelineControl )
 				return;
@@ -473,8 +470,8 @@ namespace VideoCapture.VideoCaptureUI
 			
 			// The player seeks to the GOP-snapped time, while the label shows the unsnapped step
 			// time.
-			Wrapper.VideoCaptureApi.Player_SetPosition( GetAdjustedMs( timeMs * wp) );
-			UpdateTimelineState( timeMs * wp );
+			Wrapper.VideoCaptureApi.Player_SetPosition( GetAdjustedMs( position * TIMELINE_STEP_MS) );
+			UpdateTimelineState( position * TIMELINE_STEP_MS );
 			
 
 			Wrapper.VideoCaptureApi.Player_GetPlaybackState(0);
@@ -483,7 +480,7 @@ namespace VideoCapture.VideoCaptureUI
 		/// Clears the cached start so the next state response takes the current player position.
 		/// The change is ignored while loading, because the marks are reset programmatically then.
 		/// </summary>
-		private void timelineControl_OnTrimBeforeEndPositionChanged(ulong timeMs)
+		private void timelineControl_OnTrimBeforeEndPositionChanged(ulong position)
 		{
 			if ( false != isLoading )
 				return;
@@ -492,7 +489,7 @@ namespace VideoCapture.VideoCaptureUI
 			
 			Wrapper.VideoCaptureApi.Player_GetPlaybackState(0);
 		}
-		private void timelineControl_OnTrimAfterBeginPositionChanged(ulong timeMs)
+		private void timelineControl_OnTrimAfterBeginPositionChanged(ulong position)
 		{
 			if ( false != isLoading )
 				return;
@@ -540,11 +537,11 @@ namespace VideoCapture.VideoCaptureUI
 		#endregion
 		#region UpdateControls
 		/// <summary>
-		/// Toggles between play and pause and swaps the button images. When flag is false, only the
+		/// Toggles between play and pause and swaps the button images. When sendToPlayer is false, only the
 		/// local state and images change and no speed is sent to the player. Play is refused when
 		/// the position is already at the end.
 		/// </summary>
-		private void SetPlayback( bool flag )
+		private void SetPlayback( bool sendToPlayer )
 		{
 			Wrapper.VideoCaptureApi.TraceIn( Name, "SetPlayback" );
 
@@ -556,7 +553,7 @@ namespace VideoCapture.VideoCaptureUI
 				loopButton.ImagePushed		= VideoCapture.Properties.Resources.ams;
 				loopButton.ImageDisabled	= VideoCapture.Properties.Resources.amr;
 
-				if ( false != flag )
+				if ( false != sendToPlayer )
 					Wrapper.VideoCaptureApi.Player_SetSpeed(0, 0);
 			}
 			else
@@ -570,7 +567,7 @@ namespace VideoCapture.VideoCaptureUI
 				loopButton.ImagePushed		= VideoCapture.Properties.Resources.amp;
 				loopButton.ImageDisabled	= VideoCapture.Properties.Resources.amo;
 
-				if ( false != flag )
+				if ( false != sendToPlayer )
 					Wrapper.VideoCaptureApi.Player_SetSpeed(0, 10);
 			}
 
@@ -585,7 +582,7 @@ namespace VideoCapture.VideoCaptureUI
 			if ( null == timelineControl )
 				return;
 
-			timelineControl.MaxPosition				= ( totalDurationMs / wp );
+			timelineControl.MaxPosition				= ( totalDurationMs / TIMELINE_STEP_MS );
 			{
 				timelineControl.TrimBeforeEndPosition		= 0;
 				timelineControl.TrimAfterBeginPosition		= timelineControl.MaxPosition;
@@ -601,7 +598,7 @@ namespace VideoCapture.VideoCaptureUI
 			// from this programmatic move.
 			updatingTimeline = true;
 			{
-				timelineControl.CurrentPosition	= ( timeMs / wp );
+				timelineControl.CurrentPosition	= ( timeMs / TIMELINE_STEP_MS );
 			}
 			updatingTimeline = false;
 			
@@ -648,14 +645,14 @@ namespace VideoCapture.VideoCaptureUI
 				loopPanel.Bounds			= aspectRectangle;
 			}
 			
-			var imagePinStart	= timelineControl.ImageMarkerTrimAfter;
+			var trimAfterMarkerImage	= timelineControl.ImageMarkerTrimAfter;
 			
 			// The column widths line the button and timeline up under the video panel. The marker
 			// image width offsets the end so the end marker can reach the panel's right edge.
 			tableLayoutPanel.ColumnStyles[ 0 ].Width	= ( (float)videoPanel.Left );
 			tableLayoutPanel.ColumnStyles[ 1 ].Width	= ( (float)loopButton.Width );
-			tableLayoutPanel.ColumnStyles[ 2 ].Width	= ( (float)(videoPanel.Width - loopButton.Width + imagePinStart.Width - 2) );
-			tableLayoutPanel.ColumnStyles[ 3 ].Width	= ( (float)(Width - videoPanel.Right - imagePinStart.Width + 2) );
+			tableLayoutPanel.ColumnStyles[ 2 ].Width	= ( (float)(videoPanel.Width - loopButton.Width + trimAfterMarkerImage.Width - 2) );
+			tableLayoutPanel.ColumnStyles[ 3 ].Width	= ( (float)(Width - videoPanel.Right - trimAfterMarkerImage.Width + 2) );
 			
 			UpdateTimelineControl( 5000 );
 		}
@@ -667,7 +664,7 @@ namespace VideoCapture.VideoCaptureUI
 			if (null == Wrapper.VideoCaptureAppState)
 				return;
 
-			Wrapper.VideoCaptureApi.Player_SetPosition( GetAdjustedMs( timelineControl.TrimBeforeEndPosition * wp ) );
+			Wrapper.VideoCaptureApi.Player_SetPosition( GetAdjustedMs( timelineControl.TrimBeforeEndPosition * TIMELINE_STEP_MS ) );
 
 			waitingForSnapshot		= true;
 			snapshotReceived		= false;
@@ -758,9 +755,9 @@ namespace VideoCapture.VideoCaptureUI
 			
 			for ( int i = 0; i < gopStartPositionsMs.Count; ++i )
 			{
-				if ( (UInt64)gopStartPositionsMs[ i ] >= inMs )
+				if ( gopStartPositionsMs[ i ] >= inMs )
 				{
-					outMs			= (UInt64)gopStartPositionsMs[ i ];
+					outMs			= gopStartPositionsMs[ i ];
 					break;
 				}
 			}
@@ -847,7 +844,7 @@ namespace VideoCapture.VideoCaptureUI
 			this.loopButton.Size = new System.Drawing.Size(36, 36);
 			this.loopButton.TabIndex = 10;
 			this.loopButton.TabStop = false;
-			this.loopButton.Click += new System.EventHandler(this.trimButton_Click);
+			this.loopButton.Click += new System.EventHandler(this.loopButton_Click);
 			// 
 			// videoPanel
 			// 
@@ -922,7 +919,7 @@ namespace VideoCapture.VideoCaptureUI
         #region VideoPanel
         private VideoPanel videoPanel;
         #endregion
-        #region VideoPanel
+        #region loopPanel
         private VideoPanel loopPanel;
         #endregion
         #region tableLayoutPanel
