@@ -34,9 +34,8 @@ namespace VideoCapture.VideoCaptureUI
         /// </summary>
         private void ActionPlay()
         {
-            VideoCaptureApiEx captureEx = VideoCaptureGlobals.VIDEOCAPTUREEX;
             {
-                captureEx.TraceIn(this.Name, "ActionPlay()");
+                VideoCaptureGlobals.VIDEOCAPTUREEX.TraceIn(this.Name, "ActionPlay()");
 
                 SettingsContainer settings = VideoCaptureGlobals.SETTINGS;
                 if (settings == null)
@@ -49,12 +48,12 @@ namespace VideoCapture.VideoCaptureUI
                 }
 
                 //get the output file path
-                string pathTempOutput = settings.GetOutputFilePath(false);
-                if (File.Exists(pathTempOutput) == false)
+                string pathOutput = settings.GetOutputFilePath(false);
+                if (File.Exists(pathOutput) == false)
                 {
                     VideoCaptureGlobals.VIDEOCAPTUREEX.TraceLine(
                         System.Diagnostics.TraceLevel.Error,
-                        Constants.STRING_ERROR_FILEDOESNTEXIST + pathTempOutput);
+                        Constants.STRING_ERROR_FILEDOESNTEXIST + pathOutput);
                     VideoCaptureGlobals.VIDEOCAPTUREEX.TraceOut(this.Name, "ActionPlay()");
                     return;
                 }
@@ -72,14 +71,14 @@ namespace VideoCapture.VideoCaptureUI
                     return;
                 }
                 VideoCaptureGlobals.VIDEOCAPTUREEX.TraceLine(
-                    (playerFound) ? System.Diagnostics.TraceLevel.Info : System.Diagnostics.TraceLevel.Error,
+                    System.Diagnostics.TraceLevel.Info,
                     STRING_INFO_ADDTOVISTALIBRARYCOMPLETED);
 
                 try
                 {
                     // The path is wrapped in quotes so paths with spaces reach the player as one
                     // argument; a path that itself contains a quote would still split.
-                    System.Diagnostics.Process.Start(playerPath, "\"" + pathTempOutput + "\"");
+                    System.Diagnostics.Process.Start(playerPath, "\"" + pathOutput + "\"");
                 }
                 catch (Exception exp)
                 {
@@ -95,9 +94,8 @@ namespace VideoCapture.VideoCaptureUI
         /// </summary>
         private void ActionView()
         {
-            VideoCaptureApiEx captureEx = VideoCaptureGlobals.VIDEOCAPTUREEX;
             {
-                captureEx.TraceIn(this.Name, "ActionView()");
+                VideoCaptureGlobals.VIDEOCAPTUREEX.TraceIn(this.Name, "ActionView()");
 
                 SettingsContainer settings = VideoCaptureGlobals.SETTINGS;
                 if (settings == null)
@@ -144,9 +142,8 @@ namespace VideoCapture.VideoCaptureUI
         /// </summary>
         private void ActionOpenInWindowsMediaCenter()
         {
-            VideoCaptureApiEx captureEx = VideoCaptureGlobals.VIDEOCAPTUREEX;
             {
-                captureEx.TraceIn(this.Name, "ActionOpenInWindowsMediaCenter()");
+                VideoCaptureGlobals.VIDEOCAPTUREEX.TraceIn(this.Name, "ActionOpenInWindowsMediaCenter()");
 
                 SettingsContainer settings = VideoCaptureGlobals.SETTINGS;
                 if (settings == null)
@@ -176,10 +173,9 @@ namespace VideoCapture.VideoCaptureUI
                 //kill the media player instance if one is running
                 try
                 {
-                    // Running Windows Media Player processes are asked to close first, presumably
-                    // so the library add and the later /pt launch do not hit an instance already
-                    // open; each process gets up to one second to exit, so N open instances can
-                    // delay this step by up to N seconds.
+                    // Running Windows Media Player processes are asked to close first, so the
+                    // library add and the later /pt launch do not hit an instance already open;
+                    // each process gets up to one second to exit.
                     System.Diagnostics.Process[] mplayerProcesses = System.Diagnostics.Process.GetProcessesByName(Constants.STRING_PROCESSNAME_MPLAYER);
                     foreach (System.Diagnostics.Process p in mplayerProcesses)
                     {
@@ -236,13 +232,13 @@ namespace VideoCapture.VideoCaptureUI
                 try
                 {
                     //launch windows media player
-                    string mediaCenterAppPath = "";
-                    bool exe_found = this.GetWindowsMediaPlayer(ref mediaCenterAppPath);
-                    if (exe_found)
+                    string playerPath = "";
+                    bool playerFound = this.GetWindowsMediaPlayer(ref playerPath);
+                    if (playerFound)
                     {
                         // The player is started with the "/pt" switch and no file argument; the
                         // new file is reached through the library it was just added to.
-                        System.Diagnostics.Process.Start(mediaCenterAppPath, "/pt");
+                        System.Diagnostics.Process.Start(playerPath, "/pt");
                     }
                 }
                 catch (Exception exp)
@@ -273,9 +269,8 @@ namespace VideoCapture.VideoCaptureUI
         /// </summary>
         private void OpenIniTunesInThread()
         {
-            VideoCaptureApiEx captureEx = VideoCaptureGlobals.VIDEOCAPTUREEX;
             {
-                captureEx.TraceIn(this.Name, "ActionOpenIniTunes()");
+                VideoCaptureGlobals.VIDEOCAPTUREEX.TraceIn(this.Name, "ActionOpenIniTunes()");
 
                 SettingsContainer settings = VideoCaptureGlobals.SETTINGS;
                 if (settings == null)
@@ -320,8 +315,6 @@ namespace VideoCapture.VideoCaptureUI
                             STRING_INFO_ADDTOITUNESLIBRARYCOMPLETED);
                     }
 
-                    // If Initialize fails nothing is released and no error is traced; the method
-                    // just falls through to TraceOut.
                     iTunesHelper.Release();
                 }
             }
@@ -333,9 +326,8 @@ namespace VideoCapture.VideoCaptureUI
         /// </summary>
         private void ActionOpenInWindowsLiveMoviewMaker()
         {
-            VideoCaptureApiEx captureEx = VideoCaptureGlobals.VIDEOCAPTUREEX;
             {
-                captureEx.TraceIn(this.Name, "ActionOpenInWindowsLiveMoviewMaker()");
+                VideoCaptureGlobals.VIDEOCAPTUREEX.TraceIn(this.Name, "ActionOpenInWindowsLiveMoviewMaker()");
 
                 //find windows live movie maker
                 string pathWLMM = "";
@@ -399,7 +391,7 @@ namespace VideoCapture.VideoCaptureUI
 
                 //open the movie in windows live movie maker
                 VideoCaptureGlobals.VIDEOCAPTUREEX.TraceLine(
-                    (wlmmFound) ? System.Diagnostics.TraceLevel.Info : System.Diagnostics.TraceLevel.Error,
+                    System.Diagnostics.TraceLevel.Info,
                     STRING_INFO_OPENINWINDOWSLIVEMOVIEMAKER);
                 try
                 {
@@ -418,12 +410,9 @@ namespace VideoCapture.VideoCaptureUI
 
         private void ActionYoutube()
         {
-            VideoCaptureApiEx captureEx = VideoCaptureGlobals.VIDEOCAPTUREEX;
             {
-                captureEx.TraceIn(this.Name, "ActionYoutube()");
+                VideoCaptureGlobals.VIDEOCAPTUREEX.TraceIn(this.Name, "ActionYoutube()");
 
-                // Unlike the other actions, SETTINGS is used here without a null check, so a null
-                // SETTINGS throws on this line.
                 string pathOutput = VideoCaptureGlobals.SETTINGS.GetOutputFilePath(false);
                 if (File.Exists(pathOutput))
                 {
@@ -481,7 +470,6 @@ namespace VideoCapture.VideoCaptureUI
                     uploadForm.Tags = VideoCaptureGlobals.SETTINGS.YouTubeTags;
                 else
                     uploadForm.Tags = Loc.GetString("LabelUploadTagsDefault");
-                uploadForm.PrivateFlag = VideoCaptureGlobals.SETTINGS.YouTubePrivateFlag;
                 uploadForm.PrivateFlag = VideoCaptureGlobals.SETTINGS.YouTubePrivateFlag;
 
                 //remember the YouTube settings
@@ -599,8 +587,7 @@ namespace VideoCapture.VideoCaptureUI
             // Returns false, leaving path empty, when the registry key or value is missing or the
             // executable is not on disk. The loop runs at most once and is left by return or
             // break.
-            string defaultPath = "";
-            path = defaultPath;
+            path = "";
             while (true)
             {
                 //try to find the windows media player
@@ -645,8 +632,7 @@ namespace VideoCapture.VideoCaptureUI
         {
             // Same lookup pattern as GetWindowsMediaPlayer: returns true only when the registry
             // path combined with MovieMk.exe exists on disk, and path stays empty otherwise.
-            string defaultPath = "";
-            path = defaultPath;
+            path = "";
             while (true)
             {
                 //try to find the windows live movie maker installation path
@@ -688,8 +674,7 @@ namespace VideoCapture.VideoCaptureUI
             base.OnCreate();
 
             //localize
-            VideoCapturePageFinishUp form = this;
-            Loc.LocalizeControls(form);
+            Loc.LocalizeControls(this);
 
             //timer
             this.timerPlaybackTest = new System.Windows.Forms.Timer();
@@ -720,7 +705,7 @@ namespace VideoCapture.VideoCaptureUI
             base.OnShow();
 
             //set the default path for where to save file if the user wants to save it somewhere besides default
-            string fileName = VideoCaptureGlobals.SETTINGS.GetOutputFilePath(true);
+            VideoCaptureGlobals.SETTINGS.GetOutputFilePath(true);
 
             if (this.MainForm != null)
             {

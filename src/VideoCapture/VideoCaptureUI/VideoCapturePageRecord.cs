@@ -31,7 +31,7 @@ namespace VideoCapture.VideoCaptureUI
 		private AdvancedTableLayoutPanel m_tableLayoutPanel;
 		private Button m_buttonBack;
 		private Label m_labelCaptureStartStop;
-		private Button m_buttonCapture;
+		private Button m_buttonSettings;
 		private Label m_labelCaptureState;
 
 		// Constructor
@@ -72,7 +72,7 @@ namespace VideoCapture.VideoCaptureUI
 			Loc.LocalizeControls(this);
 
 			m_buttonBack.Text = Loc.GetString("VideoCapturePageRecord.ButtonBack.Text");
-			m_buttonCapture.Text = Loc.GetString("VideoCapturePageRecord.ButtonCapture.Text");
+			m_buttonSettings.Text = Loc.GetString("VideoCapturePageRecord.ButtonCapture.Text");
 		}
 
 		protected override void
@@ -136,11 +136,9 @@ namespace VideoCapture.VideoCaptureUI
 
 			// restore the default aspect ratio
 
-			VideoCaptureApiEx theApi = api;
-
 			// Preview sound is always unmuted when leaving this page, whatever the mute setting
 			// is. OnShow applies the saved setting again.
-			theApi.Preview_MuteSound(false);
+			api.Preview_MuteSound(false);
 
 			if (settings != null)
 			{
@@ -282,15 +280,12 @@ namespace VideoCapture.VideoCaptureUI
 						}
 						else	// hours, minutes and seconds
 						{
-							int secondsRemaining;
+							int elapsedSeconds;
 
-							// The cast to int happens before the division, so recordingDurationMs
-							// must stay below int.MaxValue ms (about 24.8 days) for the seconds to
-							// come out right.
-							secondsRemaining = (int)state.recordingDurationMs / 1000;
-							TimeSpan remainingDuration = new TimeSpan(0, 0 /* hours */, 0 /* minutes */, secondsRemaining);
+							elapsedSeconds = (int)state.recordingDurationMs / 1000;
+							TimeSpan elapsedDuration = new TimeSpan(0, 0 /* hours */, 0 /* minutes */, elapsedSeconds);
 
-							recordingDurationMsgPart = String.Format(" {0}h{1}m", remainingDuration.Hours, remainingDuration.Minutes);
+							recordingDurationMsgPart = String.Format(" {0}h{1}m", elapsedDuration.Hours, elapsedDuration.Minutes);
 						}
 
 						// record size
@@ -345,9 +340,9 @@ namespace VideoCapture.VideoCaptureUI
 
 							// Integer division rounds down, so a threshold of 1536 KB is reported
 							// as 1 MB.
-							ulong freeDiskSpaceMB = settings.Capture_MinFreeHardDiskSpaceKB / 1024;
+							ulong minFreeDiskSpaceMB = settings.Capture_MinFreeHardDiskSpaceKB / 1024;
 
-							string diskSpaceLimitReached = String.Format(Loc.GetString("VideoCapturePageRecord.DiskSpaceLimitReached"), freeDiskSpaceMB, settings.CaptureDrive);
+							string diskSpaceLimitReached = String.Format(Loc.GetString("VideoCapturePageRecord.DiskSpaceLimitReached"), minFreeDiskSpaceMB, settings.CaptureDrive);
 
 							AdvancedMessageBox.Show
 							(
@@ -479,8 +474,6 @@ namespace VideoCapture.VideoCaptureUI
 					encoderSettings.preserveNativeFormat = false;
 				}
 
-				// This branch cannot be reached while videoEncoderType is always set to H264
-				// above.
 				if (encoderSettings.videoEncoderType == VideoCapture_VidEncType.MPEG2)
 				{
 					encoderSettings.videoBitrateFactor = 1.0;
@@ -510,13 +503,12 @@ namespace VideoCapture.VideoCaptureUI
 
 		// Private Methods
 
-		private void ShowRecordButtonAsStartOrStop(bool isRecording, bool buttonIsEnabled)
+		private void ShowRecordButtonAsStartOrStop(bool isRecording, bool forceRefresh)
 		{
-			// Returns early only when the button stays disabled and the requested state equals the
-			// current one, so a repeated disable request changes nothing. Any call with
-			// buttonIsEnabled true always refreshes the images, label, Back button and taskbar
-			// overlay.
-			if (!buttonIsEnabled && !(m_IsRecording != isRecording))
+			// Returns early only when no refresh is forced and the requested state equals the
+			// current one, so a repeated request changes nothing. Any call with forceRefresh true
+			// always refreshes the images, label, Back button and taskbar overlay.
+			if (!forceRefresh && m_IsRecording == isRecording)
 			{
 				return;
 			}
@@ -529,7 +521,7 @@ namespace VideoCapture.VideoCaptureUI
 
 				m_labelCaptureStartStop.Text = Loc.GetString("VideoCapturePageRecord.MessageMarkerTimeStart");
 
-				m_buttonCapture.Enabled = false;
+				m_buttonSettings.Enabled = false;
 
 				try
 				{
@@ -565,7 +557,7 @@ namespace VideoCapture.VideoCaptureUI
 
 				m_labelCaptureStartStop.Text = Loc.GetString("VideoCapturePageRecord.MessageMarkerTimeStop");
 
-				m_buttonCapture.Enabled = true;
+				m_buttonSettings.Enabled = true;
 
 				try
 				{
@@ -595,7 +587,7 @@ namespace VideoCapture.VideoCaptureUI
 			// Days are left out, and for a negative remaining time every component is negative.
 			// The sum is then at or below zero, which shows the plain label and disables the
 			// checkbox.
-			int seconds = Convert.ToInt32(duration.Hours) * 60 * 60 + Convert.ToInt32(duration.Minutes) * 60 + Convert.ToInt32(duration.Seconds);
+			int seconds = duration.Hours * 60 * 60 + duration.Minutes * 60 + duration.Seconds;
 
 			string text = m_checkboxEnableTimer.Text;
 			bool enabled = m_checkboxEnableTimer.Enabled;
@@ -652,7 +644,7 @@ namespace VideoCapture.VideoCaptureUI
 			m_checkboxMuteAudio = new CheckBox();
 			m_tableLayoutPanel = new AdvancedTableLayoutPanel();
 			m_labelCaptureState = new Label();
-			m_buttonCapture = new Button();
+			m_buttonSettings = new Button();
 			m_pictureboxCaptureButton = new ImageButton();
 			m_buttonBack = new Button();
 			m_labelCaptureStartStop = new Label();
@@ -712,7 +704,7 @@ namespace VideoCapture.VideoCaptureUI
 			m_tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 30F));
 			m_tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 20F));
 			m_tableLayoutPanel.Controls.Add(m_labelCaptureState, 6, 6);
-			m_tableLayoutPanel.Controls.Add(m_buttonCapture, 4, 6);
+			m_tableLayoutPanel.Controls.Add(m_buttonSettings, 4, 6);
 			m_tableLayoutPanel.Controls.Add(m_checkboxEnableTimer, 2, 1);
 			m_tableLayoutPanel.Controls.Add(m_pictureboxCaptureButton, 9, 2);
 			m_tableLayoutPanel.Controls.Add(m_checkboxMuteAudio, 2, 4);
@@ -750,20 +742,20 @@ namespace VideoCapture.VideoCaptureUI
 			m_labelCaptureState.Text = "Recording state";
 			m_labelCaptureState.TextAlign = ContentAlignment.MiddleLeft;
 
-			// m_buttonCapture
+			// m_buttonSettings
 
-			m_buttonCapture.BackColor = Color.Transparent;
-			m_buttonCapture.Dock = DockStyle.Fill;
-			m_buttonCapture.Font = new Font(FontFamily.GenericSansSerif, 9F);
-			m_buttonCapture.Location = new Point(130, 549);
-			m_buttonCapture.Margin = new Padding(0);
-			m_buttonCapture.Name = "m_buttonCapture";
-			m_tableLayoutPanel.SetRowSpan(m_buttonCapture, 2);
-			m_buttonCapture.Size = new Size(100, 23);
-			m_buttonCapture.TabIndex = 13;
-			m_buttonCapture.Text = "Settings";
-			m_buttonCapture.UseVisualStyleBackColor = false;
-			m_buttonCapture.Click += new EventHandler(OnClickPreferences);
+			m_buttonSettings.BackColor = Color.Transparent;
+			m_buttonSettings.Dock = DockStyle.Fill;
+			m_buttonSettings.Font = new Font(FontFamily.GenericSansSerif, 9F);
+			m_buttonSettings.Location = new Point(130, 549);
+			m_buttonSettings.Margin = new Padding(0);
+			m_buttonSettings.Name = "m_buttonSettings";
+			m_tableLayoutPanel.SetRowSpan(m_buttonSettings, 2);
+			m_buttonSettings.Size = new Size(100, 23);
+			m_buttonSettings.TabIndex = 13;
+			m_buttonSettings.Text = "Settings";
+			m_buttonSettings.UseVisualStyleBackColor = false;
+			m_buttonSettings.Click += new EventHandler(OnClickPreferences);
 
 			// m_pictureboxCaptureButton
 
