@@ -65,8 +65,7 @@ static class VideoCapture_Program
 	{
 		// CatchException sends errors on the UI thread to Program_ThreadException instead of
 		// ending the process.
-		UnhandledExceptionMode mode = UnhandledExceptionMode.CatchException;
-		Application.SetUnhandledExceptionMode(mode);
+		Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
 
 		///***********************************************************************
 		/// CRASH REPORTING:
@@ -153,9 +152,9 @@ static class VideoCapture_Program
 			mSettings.Application_Language = Loc.GetLanguage();
 
 		///***********************************************************************
-		/// INTERNET EXPLORER BETA:
+		/// BETA:
 		///***********************************************************************
-		bool bInternetExplorerBeta = Common.CommandLineIncludes(commandLine, VideoCaptureGlobals.COMMAND_LINE_ARG_BETA);
+		bool bBeta = Common.CommandLineIncludes(commandLine, VideoCaptureGlobals.COMMAND_LINE_ARG_BETA);
 
 		///***********************************************************************
 		/// CHECK PREREQUISITES:
@@ -211,7 +210,7 @@ static class VideoCapture_Program
 			// AutomaticUpdateCheck. A true result means the updater takes over, so settings are
 			// disposed without stopping the driver monitor and Main returns before the device is
 			// touched.
-			bool bRestart = AutomaticUpdateCheck(bInternetExplorerBeta, bInternetExplorerBeta);
+			bool bRestart = AutomaticUpdateCheck(bBeta, bBeta);
 			if (bRestart)
 			{
 				mSettings.Dispose(false);
@@ -319,7 +318,7 @@ static class VideoCapture_Program
 		}
 
 		///***********************************************************************
-		/// SILENT RELEASE MODE: Backup inf file:
+		/// SILENT RELEASE MODE: Backup ini file:
 		///***********************************************************************
 		if (bSilentReleaseMode)
 		{
@@ -330,7 +329,7 @@ static class VideoCapture_Program
 			string strCurrentWorkingDirectory = "";
 			string strCurrentSettingsFilePath = "";
 			string strBackupPath = "";
-			string strIniFilePath = "";
+			string strIniFolderPath = "";
 
 			// Silent release copies the current settings file to a backup subfolder next to it.
 			// Each step that fails is ignored: a folder that cannot be created skips the copy, and
@@ -340,8 +339,8 @@ static class VideoCapture_Program
 			{
 				if (File.Exists(strCurrentSettingsFilePath))
 				{
-					strIniFilePath = Path.GetDirectoryName(strCurrentSettingsFilePath);
-					strBackupPath = Path.Combine(strIniFilePath, strIniBackupFolderName);
+					strIniFolderPath = Path.GetDirectoryName(strCurrentSettingsFilePath);
+					strBackupPath = Path.Combine(strIniFolderPath, strIniBackupFolderName);
 
 					if (!Directory.Exists(strBackupPath))
 					{
@@ -393,16 +392,14 @@ static class VideoCapture_Program
 		/// BACKGROUND THREAD: Crash Reporting, System Info & Misc. Upload:
 		///***********************************************************************
 		mDevice.TraceLine(TraceLevel.Info, "Starting background thread: 'Crash Reporting, System Info & Misc. Upload'...");
-		ThreadStart ts = new ThreadStart(ReportThreadProc);
-		Thread t = new Thread(ts);
+		Thread t = new Thread(ReportThreadProc);
 		t.Start();
 
 		///***********************************************************************
 		/// BACKGROUND THREAD: Dump Current System Info to Log-File:
 		///***********************************************************************
 		mDevice.TraceLine(TraceLevel.Info, "Starting background thread: 'Dump Current System Info to Log-File'...");
-		ThreadStart ts2 = new ThreadStart(SystemInfoThreadProc);
-		Thread t2 = new Thread(ts2);
+		Thread t2 = new Thread(SystemInfoThreadProc);
 		// This thread is set to STA, unlike the report thread, which stays at the default
 		// apartment.
 		t2.SetApartmentState(System.Threading.ApartmentState.STA);
@@ -513,7 +510,7 @@ static class VideoCapture_Program
 			// The form is built even in silent modes so that its construction runs, and it is then
 			// disposed without being shown.
 			VideoCaptureFormMain form_MainWindow = new VideoCaptureFormMain();
-			mDevice.TraceLine(TraceLevel.Info, "Start Video-Capture at WindowsForms-Object " + form_MainWindow.Name.ToString() + ".");
+			mDevice.TraceLine(TraceLevel.Info, "Start Video-Capture at WindowsForms-Object " + form_MainWindow.Name + ".");
 			if (bSilentInitializeMode == false &&
 				bSilentReleaseMode == false)
 			{
@@ -742,10 +739,7 @@ static class VideoCapture_Program
 	static void SystemInfoThreadProc()
 	{
 		VideoCapture_Program.mDevice.TraceInit();
-		{
-			string strApplicationFileName = VideoCaptureGlobals.PRODUCT_NAME_LONG;
-			SystemInfo.DumpSystemInfo(strApplicationFileName);
-		}
+		SystemInfo.DumpSystemInfo(VideoCaptureGlobals.PRODUCT_NAME_LONG);
 		VideoCapture_Program.mDevice.TraceTerminate();
 	}
 
@@ -767,7 +761,7 @@ static class VideoCapture_Program
 			Graphics gr = Graphics.FromImage(bitmap);
 			string strText = toolTip.GetToolTip(e.AssociatedControl);
 			Font font = new Font("Arial", 9);
-			SizeF size = gr.MeasureString(strText, font, (int)VideoCaptureGlobals.TOOLTIPS_MAX_WIDTH);
+			SizeF size = gr.MeasureString(strText, font, VideoCaptureGlobals.TOOLTIPS_MAX_WIDTH);
 			font.Dispose();
 			int nHeight = (int)size.Height;
 			if (gr.DpiY >= 144)
@@ -785,7 +779,7 @@ static class VideoCapture_Program
 	/// <summary>
 	/// AutoUpdate
 	/// </summary>
-	static bool AutomaticUpdateCheck(bool s_bRestartAsAdmin, bool needUpgrade)
+	static bool AutomaticUpdateCheck(bool bRestartAsAdmin, bool needUpgrade)
 	{
 		System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
 		System.Reflection.AssemblyName assemblyName = assembly.GetName();
@@ -803,7 +797,7 @@ static class VideoCapture_Program
 			strCurrentVersion,
 			ref strLastSkippedUpdate,
 			(mSettings.Application_CheckForUpdates == false),
-			s_bRestartAsAdmin,
+			bRestartAsAdmin,
 			needUpgrade,
 			ref bAutomaticRestartForFullInstaller);
 		mSettings.Application_LastSkippedUpdate = strLastSkippedUpdate;
@@ -825,15 +819,12 @@ static class VideoCapture_Program
 		// lines. The stack trace is split on '\n' so that each frame gets its own trace line.
 		Common.WriteMemoryDump(strDumpPath, 10);
 
-		String strProductName = VideoCaptureGlobals.PRODUCT_NAME_LONG;
-		Exception exception = ex;
-		Common.WriteExceptionToEventLog(strProductName, exception);
+		Common.WriteExceptionToEventLog(VideoCaptureGlobals.PRODUCT_NAME_LONG, ex);
 		mDevice.TraceLine(TraceLevel.Error, "\tMessage: " + ex.Message);
 		if (ex.StackTrace != null)
 		{
 			string strStackTrace = ex.StackTrace;
-			String[] astrStackTrace;
-			astrStackTrace = strStackTrace.Split(new[] { '\n' });
+			String[] astrStackTrace = strStackTrace.Split(new[] { '\n' });
 			foreach (String strStackTraceLine in astrStackTrace)
 			{
 				mDevice.TraceLine(TraceLevel.Error, strStackTraceLine);

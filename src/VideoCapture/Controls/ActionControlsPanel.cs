@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using VideoCapture.Controls;
 
 namespace VideoCapture.Controls
 {
@@ -20,8 +19,6 @@ namespace VideoCapture.Controls
 
         public bool AddAction(Image icon, string title, ActionControlClickHandler callback)
         {
-            Control newActionControl = null;
-
             ActionControl actionControl = new ActionControl(icon, title, callback);
             // Stacks each entry by count times its own height, so this assumes every child is an
             // ActionControl of the same height; a child of another height would overlap or leave
@@ -33,16 +30,7 @@ namespace VideoCapture.Controls
             int desiredWidth = Width - SystemInformation.VerticalScrollBarWidth;
             actionControl.Width = desiredWidth;
 
-            newActionControl = actionControl;
-            if (newActionControl != null)
-            {
-                Controls.Add(newActionControl);
-            }
-
-            if (newActionControl == null)
-            {
-                return false;
-            }
+            Controls.Add(actionControl);
 
             return true;
         }

@@ -126,7 +126,7 @@ namespace VideoCapture.Properties
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap error16xmd
+        internal static System.Drawing.Bitmap error_16xmd
         {
             get
             {
